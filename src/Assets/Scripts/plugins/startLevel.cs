@@ -13,6 +13,7 @@ public class settingsManager : MonoBehaviour {
         AudioListener.volume = 0;
         PlayerPrefs.SetInt("canShowPromo", 0);
         
+        doSettings();
         startGame(); 
     }
     void doSettings()
