@@ -117,7 +117,7 @@ public static class MainScene
         GameObject car = Obj("mainCar", null, "mainCar", new Vector3(0, 1, 0));
         car.Box(new Vector3(2, 1, 4));
         Rigidbody rb = car.Body(1000);
-        car.Add<EVP.VehicleController>(v => v.wheels = Fill(4, i => new EVP.Wheel { steer = i < 2 }));
+        car.Add<EVP.VehicleController>(v => { v.maxDriveForce = 10000; v.wheels = Fill(4, i => new EVP.Wheel { steer = i < 2 }); });
         car.Add<EVP.VehicleAudio>();
         car.Add<EVP.VehicleTireEffects>();
         Obj("carTrigger", car.transform, "carTrigger").Box(new Vector3(2.2f, 1.2f, 4.2f), default, true);
@@ -302,7 +302,7 @@ public static class MainScene
         {
             v.shape = shape;
             v.connectedTo = (bool[])sides.Clone();
-            v.connectedTo2 = values ?? new int[4];
+            v.connectedTo2 = values ?? sides.Select(c => c ? 1 : 0).ToArray();
             v.hokjesLijst = Fill(8, j => new omgevingValues.BooleanList { hokje = Fill(8, k => cells[j, k]) });
         });
         if (sides[0] && sides[2] && !sides[1] && !sides[3])
@@ -344,7 +344,7 @@ public static class MainScene
         var pieces = new List<Transform>();
         foreach (bool[] k in kinds)
             for (int copy = 0; copy < 2; copy++) pieces.Add(RoadPiece("road" + Shape(k) + "_" + copy, k, Shape(k), null, policePrefab).transform);
-        pieces.Add(RoadPiece("deadEnd", new[] { false, false, true, false }, Shape(new[] { false, false, true, false }), new[] { 2, 0, 0, 0 }, policePrefab).transform);
+        pieces.Add(RoadPiece("deadEnd", new[] { false, false, true, false }, Shape(new[] { false, false, true, false }), new[] { 2, 0, 1, 0 }, policePrefab).transform);
         var start = new List<Transform>();
         for (int i = 0; i < 5; i++) start.Add(RoadPiece("startStraight" + i, straight, Shape(straight), null, policePrefab).transform);
         for (int i = 0; i < 8; i++) start.Add(RoadPiece("startEmpty" + i, none, Shape(none), null, policePrefab).transform);
