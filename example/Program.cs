@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the game. It builds the scenes, loads SceneBeforeBoot, runs
 // frames at 60 a second from the commands on standard input and prints what the player would see:
-// each scene load, each logged line, each GUI box, button or texture and each UI text as it appears
-// or changes. PlayerPrefs are kept in a file between runs, as on a phone.
+// each scene load, each logged line, each GUI box, button or texture as it comes into view and each UI text as
+// it changes. PlayerPrefs are kept in a file between runs, as on a phone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,12 +30,15 @@ public static class Program
         return 0;
     }
 
+    static bool OnScreen(Drawn d) => d.rect.width > 0 && d.rect.height > 0 && d.rect.x < UnityEngine.Screen.width
+        && d.rect.y < UnityEngine.Screen.height && d.rect.x + d.rect.width > 0 && d.rect.y + d.rect.height > 0;
+
     static void Print()
     {
         string t = $"[{UnityEngine.Time.time,7:F2}] ";
         for (; logged < Host.log.Count; logged++) Console.WriteLine(t + Host.log[logged]);
         var now = new HashSet<string>();
-        foreach (Drawn d in Host.drawn)
+        foreach (Drawn d in Host.drawn.Where(OnScreen))
         {
             string key = d.kind == "texture" ? d.kind + "|" + d.text : d.kind + "|" + d.style + "|" + d.text;
             if (now.Add(key) && !shown.Contains(key)) Console.WriteLine(t + "  " + d);

@@ -1,7 +1,8 @@
 // Stand-in for EVP (Edy's Vehicle Physics, a paid asset that can't be had here): a small working
 // replacement. VehicleController drives its Rigidbody every fixed step from throttle, brake, handbrake
 // and steer input: it accelerates up to maxSpeedForward by maxDriveForce over the body's mass, brakes,
-// reverses, turns by steerInput and maxSteerAngle with speed, and keeps grip by tireFriction.
+// reverses, turns by steerInput and maxSteerAngle with speed as far as the grip of tireFriction lets it,
+// and keeps the sideways slide down by tireFriction.
 // VehicleAudio and VehicleTireEffects are plain Behaviours.
 using System;
 using UnityEngine;
@@ -41,14 +42,14 @@ namespace EVP
             if (throttleInput > 0 && vf < maxSpeedForward) vf = Math.Min(maxSpeedForward, vf + accel * dt);
             else if (throttleInput < 0 && vf > -maxSpeedForward / 2) vf = Math.Max(-maxSpeedForward / 2, vf + accel * dt);
             else if (vf > maxSpeedForward) vf = Math.Max(maxSpeedForward, vf - brakeDeceleration * dt);
-            float braking = (Mathf.Clamp01(brakeInput) + Mathf.Clamp01(handbrakeInput) * 0.5f) * brakeDeceleration + rollingDrag;
+            float braking = (Mathf.Clamp01(brakeInput) + Mathf.Clamp01(handbrakeInput) * 0.5f) * brakeDeceleration + (throttleInput == 0 ? rollingDrag : 0);
             vf = vf > 0 ? Math.Max(0, vf - braking * dt) : Math.Min(0, vf + braking * dt);
 
             vl *= Math.Max(0, 1 - tireFriction * 10 * dt);
 
             float steer = Mathf.Clamp(steerInput, -1, 1) * maxSteerAngle * Mathf.Deg2Rad;
-            float yaw = vf * (float)Math.Tan(steer) / wheelbase * dt * Mathf.Rad2Deg * Math.Min(1, tireFriction + 0.2f);
-            Quaternion turn = Quaternion.AngleAxis(yaw, Vector3.up);
+            float yawRate = vf * (float)Math.Tan(steer) / wheelbase, grip = (tireFriction * 15 + 3) / Math.Max(Math.Abs(vf), 1);
+            Quaternion turn = Quaternion.AngleAxis(Mathf.Clamp(yawRate, -grip, grip) * dt * Mathf.Rad2Deg, Vector3.up);
             rb.MoveRotation(turn * rb.rotation);
             rb.velocity = turn * (forward * vf + right * vl) + Vector3.up * rb.velocity.y;
         }
