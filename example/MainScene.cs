@@ -62,7 +62,9 @@ public static class MainScene
         canvas.Add<Animator>();
         Text score = UiText("score", canvas.transform), money = UiText("money", canvas.transform);
         GameObject loading = Obj("loadingPanel", canvas.transform);
-        Obj("loadingIcon", loading.transform).Add<rotateUI>();
+        GameObject icon = new GameObject("loadingIcon", typeof(RectTransform));
+        icon.transform.parent = loading.transform;
+        icon.Add<rotateUI>();
         loading.SetActive(false);
         GameObject textPanel = Obj("textPanel", canvas.transform);
         Text purchaseText = UiText("purchaseText", textPanel.transform);

@@ -315,7 +315,7 @@ namespace UnityEngine
                     return nl;
             }
             Type type = v.GetType();
-            if (type.IsValueType || !type.IsSerializable || v is Delegate) return v;
+            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false) || v is Delegate) return v;
             object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 f.SetValue(n, Copy(f.GetValue(v), map));

@@ -207,6 +207,7 @@ namespace UnityEngine
                 for (int k = 0; k < 3; k++)
                 {
                     float up = b.box.max[k] - a.box.min[k], down = a.box.max[k] - b.box.min[k];
+                    if (k == 1 && b.rb == null) down = float.MaxValue; // what starts inside the static world comes out above
                     if (Math.Min(up, down) < best) { best = Math.Min(up, down); axis = k; sign = up < down ? 1 : -1; }
                 }
             }
