@@ -387,11 +387,7 @@ public static class MainScene
             o.wegdeel = pieces.ToArray();
             o.wegdeelStart = start.ToArray();
             o.omgevingSoort = new bool[3];
-            o.randomNrAmound = 200;
-            o.gebouwen1Amound = 120; o.gebouwenhoek1Amound = 60; o.gebouwenrecht1Amound = 60; o.gebouwen4Amound = 40;
             o.gebouwen9Amound = 0; o.gebouwenLangAmound = 0;
-            o.gebouwen1AmoundWoestijn = 120; o.gebouwen4AmoundWoestijn = 30;
-            o.gebouwen1AmoundLand = 120; o.gebouwen4AmoundLand = 30;
             o.gebouw1 = new[] { Building("house", 1, 6) , Building("flat", 1, 10) };
             o.gebouwhoek1 = new[] { Building("cornerShop", 1, 5) };
             o.gebouwrecht1 = new[] { Building("rowHouse", 1, 5) };

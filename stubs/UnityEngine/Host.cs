@@ -22,6 +22,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly HashSet<Component> physical = new HashSet<Component>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -59,7 +60,7 @@ namespace UnityEngine
         {
             go.isPrefab = true;
             objects.Remove(go);
-            foreach (Component c in go.comps) if (c is MonoBehaviour mb) behaviours.Remove(mb);
+            foreach (Component c in go.comps) { if (c is MonoBehaviour mb) behaviours.Remove(mb); physical.Remove(c); }
             foreach (Transform ch in go.tr.children) MarkPrefab(ch.go);
         }
 
@@ -173,7 +174,7 @@ namespace UnityEngine
         {
             go.destroyed = true;
             objects.Remove(go);
-            foreach (Component c in go.comps) { c.destroyed = true; if (c is MonoBehaviour mb) behaviours.Remove(mb); }
+            foreach (Component c in go.comps) { c.destroyed = true; if (c is MonoBehaviour mb) behaviours.Remove(mb); physical.Remove(c); }
             routines.RemoveAll(r => r.owner.go == go);
             foreach (Transform ch in go.tr.children) Kill(ch.go);
         }
@@ -338,7 +339,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.Where(o => o.tr.par == null).ToList()) DestroyTree(go);
-            objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear();
+            objects.Clear(); behaviours.Clear(); physical.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear();
             scenes.Clear(); resourceBuilders.Clear(); resources.Clear(); log.Clear(); drawn.Clear();
             pendingScene = null; quit = false; frame = 0; fixedAccumulator = 0;
             Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f;

@@ -56,7 +56,13 @@ namespace UnityEngine
             foreach (Type t in components) if (t != typeof(RectTransform)) AddComponent(t);
         }
 
-        internal void Attach(Component c) { c.go = this; comps.Add(c); if (c is MonoBehaviour mb) Host.behaviours.Add(mb); }
+        internal void Attach(Component c)
+        {
+            c.go = this;
+            comps.Add(c);
+            if (c is MonoBehaviour mb) Host.behaviours.Add(mb);
+            if (c is BoxCollider || c is Rigidbody) Host.physical.Add(c);
+        }
 
         public Transform transform => tr;
         public GameObject gameObject => this;

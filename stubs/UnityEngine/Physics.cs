@@ -121,7 +121,7 @@ namespace UnityEngine
 
         internal static void Reset() { contacts.Clear(); cache = null; steps = 0; }
 
-        static List<Entry> Entries() => Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled)
+        static List<Entry> Entries() => Host.physical.OfType<BoxCollider>().Where(c => c.enabled && c.gameObject.activeInHierarchy)
             .Select(c => new Entry { c = c, box = c.WorldBox(), rb = c.attachedRigidbody }).ToList();
 
         static List<Entry> Query()
@@ -133,7 +133,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             steps++;
-            Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+            Rigidbody[] bodies = Host.physical.OfType<Rigidbody>().Where(rb => rb.gameObject.activeInHierarchy).ToArray();
             foreach (Rigidbody rb in bodies)
             {
                 bool wasGrounded = rb.grounded;
