@@ -175,7 +175,7 @@ public static class MainScene
         GameObject p = Obj(name, null, tag);
         p.Box(new Vector3(2, 1, 4));
         Rigidbody rb = p.Body(mass);
-        p.Add<EVP.VehicleController>(v => { v.maxSpeedForward = speed; v.maxDriveForce = mass * 12; v.tireFriction = 1; });
+        p.Add<EVP.VehicleController>(v => { v.maxSpeedForward = speed; v.maxDriveForce = mass * 12; v.tireFriction = 2; });
         Renderer mesh = Obj("mesh", p.transform).Mesh(name);
         ParticleSystem[] smoke = Smoke(p.transform, "smoke", 6);
         p.Add<vehicleBehaviour>(v =>
@@ -294,7 +294,7 @@ public static class MainScene
         return cells;
     }
 
-    static GameObject RoadPiece(string name, bool[] sides, int shape, int[] values, Transform police)
+    static GameObject RoadPiece(string name, bool[] sides, int shape, int[] values, Transform police, bool obstacles = true)
     {
         GameObject piece = Obj(name, null, null, new Vector3(0, 500, 0));
         piece.Box(new Vector3(Tile, 0.5f, Tile), new Vector3(0, -0.25f, 0));
@@ -307,7 +307,7 @@ public static class MainScene
             v.connectedTo2 = values ?? sides.Select(c => c ? 1 : 0).ToArray();
             v.hokjesLijst = Fill(8, j => new omgevingValues.BooleanList { hokje = Fill(8, k => cells[j, k]) });
         });
-        if (sides[0] && sides[2] && !sides[1] && !sides[3])
+        if (obstacles && sides[0] && sides[2] && !sides[1] && !sides[3])
         {
             // a straight road: fences by the road that go back in place, a flipper and a roadside police car
             Transform[] fences = Fill(2, i =>
@@ -348,8 +348,8 @@ public static class MainScene
             for (int copy = 0; copy < 2; copy++) pieces.Add(RoadPiece("road" + Shape(k) + "_" + copy, k, Shape(k), null, policePrefab).transform);
         pieces.Add(RoadPiece("deadEnd", new[] { false, false, true, false }, Shape(new[] { false, false, true, false }), new[] { 2, 0, 1, 0 }, policePrefab).transform);
         var start = new List<Transform>();
-        for (int i = 0; i < 5; i++) start.Add(RoadPiece("startStraight" + i, straight, Shape(straight), null, policePrefab).transform);
-        for (int i = 0; i < 8; i++) start.Add(RoadPiece("startEmpty" + i, none, Shape(none), null, policePrefab).transform);
+        for (int i = 0; i < 5; i++) start.Add(RoadPiece("startStraight" + i, straight, Shape(straight), null, policePrefab, false).transform);
+        for (int i = 0; i < 8; i++) start.Add(RoadPiece("startEmpty" + i, none, Shape(none), null, null).transform);
 
         var tiles = new Transform[9];
         var first = new Transform[9];
