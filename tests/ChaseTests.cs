@@ -27,6 +27,9 @@ public class ChaseTests
     static void NoExceptions() =>
         Assert.Empty(Host.log.Where(l => l.StartsWith("Error: ") && l.Contains("Exception")).Distinct());
 
+    /// <summary>Takes the scene's police car (35 ahead at the start, coming head-on) out of the run.</summary>
+    static void NoScenePolice() => ScenePolice.gameObject.SetActive(false);
+
     static void Boot(int seed = 0)
     {
         Play.Boot();
@@ -39,6 +42,7 @@ public class ChaseTests
         Boot();
         EVP.VehicleController vc = Play.Car.GetComponent<EVP.VehicleController>();
         Play.StartRun();
+        NoScenePolice();
         Assert.Equal(CarData.MotorPower(0)[0] * 1.05f * 45f, vc.maxSpeedForward, 3);
         Player.Wait(3);
         Assert.True(Forward > 9 && Heading < 1, $"drives ahead: {Forward} {Heading}");
@@ -112,6 +116,7 @@ public class ChaseTests
     {
         Boot(4);
         Play.StartRun();
+        NoScenePolice();
         Player.Wait(3.2f);
         Assert.Equal(3, Play.Gui.score);
         Assert.Equal("3", Hud("score"));
@@ -125,9 +130,10 @@ public class ChaseTests
     [Fact]
     public void J8_DamageAndGameOver()
     {
-        Boot(2);
+        Boot(11);                                   // a seed whose road ends in a wall, then a police car rams it
         vehicleBehaviour car = Play.Car;
         Play.StartRun();
+        NoScenePolice();
         Assert.True(Until(() => car.carHealth < 60, 9), "the car crashes");
         Assert.Equal(60 - 2 * car.GetComponent<EVP.VehicleController>().maxSpeedForward, car.carHealth, 1);
         Assert.True(car.BLp.enableEmission && car.BRp.enableEmission && !car.FLp.enableEmission && !car.WLp.enableEmission, "smoke for under a quarter of health");
@@ -262,6 +268,7 @@ public class ChaseTests
         vehicleBehaviour car = Play.Car;
         GUIScript gui = Play.Gui;
         Play.StartRun();
+        NoScenePolice();
         Vector3 Ahead(float d) => car.transform.position + car.transform.forward * d;
 
         GameObject slow = Block("obstacle", Ahead(3.2f));
@@ -287,6 +294,7 @@ public class ChaseTests
         }
 
         vehicleBehaviour police = ScenePolice;
+        police.gameObject.SetActive(true);
         police.transform.position = Ahead(4.2f);
         police.transform.rotation = car.transform.rotation;
         police.rb.velocity = Vector3.zero;

@@ -19,12 +19,18 @@ public class MenuTests
 
     static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.StartsWith("Error: ") && l.Contains("Exception"));
 
-    /// <summary>Starts a run and steers left into the buildings until the game is over.</summary>
+    /// <summary>Starts a run and ends it by the game's own arrest: the car is stopped between two walls
+    /// with the scene's police car beside it, within 3, until it has stood still 1.3 s.</summary>
     static void Crash()
     {
         Play.StartRun();
-        Player.Hold(2.5f, new Vector2(200, 400));
-        for (int i = 0; i < 1800 && !Play.Gui.GameOver; i++) Player.Frame();
+        Transform car = Play.Car.transform, police = Play.Find<eventManager>("eventManager").policeCar;
+        Build.Obj("wall", null, null, car.position + car.forward * 2.6f).Box(new Vector3(2, 1, 1));
+        Build.Obj("wall", null, null, car.position - car.forward * 2.6f).Box(new Vector3(2, 1, 1));
+        police.position = car.position + car.right * 2.6f;
+        police.rotation = car.rotation;
+        police.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        for (int i = 0; i < 180 && !Play.Gui.GameOver; i++) Player.Frame();
         Assert.True(Play.Gui.GameOver);
     }
 
@@ -202,7 +208,7 @@ public class MenuTests
     public void J14_SpecialOffer()
     {
         Play.Boot();
-        UnityEngine.Random.InitState(15); // a seed whose game over makes the offer
+        UnityEngine.Random.InitState(8); // a seed whose game over makes the offer
         Crash();
         GameOverGuiIn();
         Assert.True(Play.Gui.specialOffer);
