@@ -15,6 +15,9 @@ public class WorldTests
     static Vector3 P(float x, float y, float z) => new Vector3(x, y, z);
     static bool Near(Vector3 a, Vector3 b, float d = 0.6f) => Mathf.Abs(a.x - b.x) < d && Mathf.Abs(a.z - b.z) < d;
     static bool OnTile(Vector3 p, Vector3 tile) => Near(p, tile, 25.6f);
+    static int Soort(omgevingManager m) => System.Array.IndexOf(m.omgevingSoort, true);
+    static GameObject[] Cars() => GameObject.FindGameObjectsWithTag("_trafficCar");
+    static float Jump(float d) => Mathf.Abs(d) > 76.8f ? System.Math.Sign(d) * 153.6f : 0;
     static int Count(string line) => Host.log.Count(l => l == line);
     static List<BoxCollider> Buildings() =>
         All<BoxCollider>().Where(b => b.gameObject.name.EndsWith("(Clone)") && !b.attachedRigidbody).ToList();
@@ -22,10 +25,8 @@ public class WorldTests
     static void BootCar(int collection, int car)
     {
         Scenes.Boot(1280, 720); // Play.Boot would reset the prefs
-        PlayerPrefs.SetInt("car", car);
-        PlayerPrefs.SetInt("collection", collection);
-        Scenes.Start();
-        Player.Frame();
+        PlayerPrefs.SetInt("car", car); PlayerPrefs.SetInt("collection", collection);
+        Scenes.Start(); Player.Frame();
     }
 
     static void Until(System.Func<bool> done, float seconds)
@@ -36,19 +37,15 @@ public class WorldTests
 
     static T Spawn<T>(GameObject prefab, Vector3 at) where T : Component
     {
-        GameObject g = Object.Instantiate(prefab);
-        g.transform.position = at;
-        return g.GetComponent<T>();
+        GameObject g = Object.Instantiate(prefab); g.transform.position = at; return g.GetComponent<T>();
     }
 
     [Fact]
     public void J11_EndlessWorld()
     {
-        Play.Boot();
-        omgevingManager m = W;
+        Play.Boot(); omgevingManager m = W;
         Vector3[] start = m.omgeving.Select(t => t.position).ToArray();
-        Play.StartRun();
-        Player.Wait(4.2f);
+        Play.StartRun(); Player.Wait(4.2f);
         for (int i = 0; i < 9; i++) // the row 76.8 behind jumped ahead
             Assert.Equal(start[i] + P(0, 0, i < 3 ? 153.6f : 0), m.omgeving[i].position);
         for (int i = 0; i < 3; i++)
@@ -59,7 +56,7 @@ public class WorldTests
             Assert.Equal("grass", road.tag); // countryside
             Assert.Contains(Buildings(), b => OnTile(b.transform.position, tile.position));
         }
-        Assert.Contains(GameObject.FindGameObjectsWithTag("_trafficCar"), c => Near(c.transform.position, P(3.2f, 0, 118.4f)));
+        Assert.Contains(Cars(), c => Near(c.transform.position, P(3.2f, 0, 118.4f)));
         Assert.Contains(m.munt, c => c.gameObject.activeSelf && Near(c.position, m.omgeving[1].position));
         Assert.True(Play.Logged("add roadblock"));
     }
@@ -73,78 +70,62 @@ public class WorldTests
 
     static void Walk(float switchTime)
     {
-        Play.Boot();
-        Random.InitState(8);
-        All<trafficManager>()[0].trafficMax = 60; // enough cars that none is taken back
-        Player.Frame();
-        omgevingManager m = W;
-        m.switchTime = switchTime;
-        Play.StartRun();
-        Transform car = Play.Car.transform;
-        Transform[] tiles = m.omgeving;
-        int moves = 0;
-        float[] x = { 0, 51.2f, 51.2f, 0, 0, -30, 0, 0, 0, 0, 0 }, z = { 51.2f, 0, 0, -51.2f, 51.2f, 0, 51.2f, 51.2f, 51.2f, 51.2f, 51.2f };
+        Play.Boot(); Random.InitState(5); // meets a dead end, then switches
+        All<trafficManager>()[0].trafficMax = 100; Player.Frame(); // none is taken back
+        omgevingManager m = W; m.switchTime = switchTime; Play.StartRun();
+        Transform car = Play.Car.transform; Transform[] tiles = m.omgeving;
+        int moves = 0; bool deadEnds = false, switches = false; const float F = 51.2f;
+        float[] x = { 0, F, 0, 0, F, 0, F, 0, 0, -F }, z = { F, 0, F, F, 0, F, 0, F, -F, 0 }; // forward, then back
         for (int s = 0; s < x.Length; s++)
         {
-            Vector3[] was = tiles.Select(t => t.position).ToArray(), coins = m.munt.Select(k => k.gameObject.activeSelf ? k.position : Vector3.one * 1e6f).ToArray();
-            int blocks = Count("add roadblock");
-            GameObject[] cars = GameObject.FindGameObjectsWithTag("_trafficCar");
-            car.position += P(x[s], 0, z[s]);
-            Player.Frame();
-            Vector3 c = car.position;
-            var coined = new List<Vector3>();
-            var moved = new List<int>();
+            if (x[s] + z[s] < 0) Player.Wait(1.2f); // old tiles' buildings go away one a frame
+            Vector3[] was = tiles.Select(t => t.position).ToArray(), coins = m.munt.Select(k => k.gameObject.activeSelf ? k.position : P(1e6f, 0, 0)).ToArray();
+            int blocks = Count("add roadblock"), soort = Soort(m);
+            GameObject[] cars = Cars(); car.position += P(x[s], 0, z[s]); Player.Frame();
+            Vector3 c = car.position; var coined = new List<Vector3>(); var moved = new List<int>();
+            bool deadEnd = false, switched = Soort(m) != soort;
             for (int i = 0; i < 9; i++)
             {
-                Vector3 d = c - was[i], p = tiles[i].position;
-                Assert.True(Near(P(Mathf.Abs(d.x) > 76.8f ? System.Math.Sign(d.x) * 153.6f : 0, 0, Mathf.Abs(d.z) > 76.8f ? System.Math.Sign(d.z) * 153.6f : 0), p - was[i], 0.01f));
+                Vector3 d = c - was[i], p = tiles[i].position; // 153.6 on beyond 76.8
+                Assert.True(Near(P(Jump(d.x), 0, Jump(d.z)), p - was[i], 0.01f));
                 if (p == was[i]) continue;
-                moved.Add(i);
-                omgevingValues v = V(m.newRoad[i]);
-                if (s != 9) Assert.Equal(s < 9 || switchTime > 1 ? "grass" : "sand", m.newRoad[i].tag);
-                if (!v.bouwGrond[4, 4] && (p.x != was[i].x ? Mathf.Abs(p.z - c.z) < 30 && (v.connectedTo[1] || v.connectedTo[3]) : Mathf.Abs(p.x - c.x) < 30 && (v.connectedTo[0] || v.connectedTo[2])))
-                    blocks++;
+                moved.Add(i); omgevingValues v = V(m.newRoad[i]);
+                if (!switched) Assert.Equal(soort == 1 ? "sand" : "grass", m.newRoad[i].tag);
+                int h = p.x != was[i].x ? 1 : 0;
+                if (!v.bouwGrond[4, 4] && Mathf.Abs(h == 1 ? p.z - c.z : p.x - c.x) < 30 && (v.connectedTo[h] || v.connectedTo[h + 2])) blocks++;
                 if (++moves % 2 == 0) coined.Add(p);
+                deadEnd |= tiles.Where((t, j) => j < i || t.position == was[j]).Any(t => V(t).connectedTo2[0] == 2 && Near(t.position + P(0, 0, F), p, 0.01f)); // a dead end (+z) opens to it
             }
             Assert.Equal(blocks, Count("add roadblock")); // by road centres near the car's line
             var placed = Enumerable.Range(0, 6).Where(k => m.munt[k].gameObject.activeSelf && !Near(m.munt[k].position, coins[k])).ToList();
             if (coins.Count(p => p.x == 1e6f) >= coined.Count) Assert.Equal(coined.Count, placed.Count); // a coin on every second new tile
             Assert.All(placed, k => Assert.Contains(coined, p => Near(m.munt[k].position, p)));
-            Assert.Equal(s < 9 || switchTime > 1 ? 2 : 1, System.Array.IndexOf(m.omgevingSoort, true)); // at a dead end after switchTime
-            Player.Wait(0.1f);
-            foreach (Transform a in tiles)
+            Assert.True(!switched || deadEnd && switchTime < 60); // only at a dead end, after switchTime
+            deadEnds |= deadEnd; switches |= switched; Player.Wait(0.1f);
+            foreach (Transform a in tiles) // neighbours' sides match, or a dead end was given up on
                 foreach (Transform b in tiles)
-                {
-                    int[] ca = V(a).connectedTo2, cb = V(b).connectedTo2; // or a dead end given up on
-                    if (Near(b.position, a.position + P(51.2f, 0, 0), 0.01f)) Assert.True(ca[1] == cb[3] || ca[1] + cb[3] == 2 && ca[1] != 1);
-                    if (Near(b.position, a.position + P(0, 0, 51.2f), 0.01f)) Assert.True(ca[0] == cb[2] || ca[0] + cb[2] == 2 && ca[0] != 1);
-                }
-            var traffic = GameObject.FindGameObjectsWithTag("_trafficCar").Except(cars).Select(g => g.transform.position).ToList();
+                    for (int k = 0; k < 2; k++)
+                        if (Near(b.position, a.position + P(k * F, 0, F - k * F), 0.01f))
+                        { int e = V(a).connectedTo2[k], f = V(b).connectedTo2[k + 2]; Assert.True(e == f || e + f == 2 && e != 1); }
+            var traffic = Cars().Except(cars).Select(g => g.transform.position);
             foreach (int i in moved) // a car on each side of a road centre, none elsewhere
             {
-                omgevingValues v = V(m.newRoad[i]);
-                var spots = Enumerable.Range(0, 4).Where(k => v.connectedTo[k] && !v.bouwGrond[4, 4]).Select(k => tiles[i].position + Quaternion.Euler(0, k * 90, 0) * P(3.2f, 0, 16));
+                omgevingValues v = V(m.newRoad[i]); var spots = Enumerable.Range(0, 4).Where(k => v.connectedTo[k] && !v.bouwGrond[4, 4]).Select(k => tiles[i].position + Quaternion.Euler(0, k * 90, 0) * P(3.2f, 0, 16));
                 var on = traffic.Where(t => OnTile(t, tiles[i].position)).ToList();
                 Assert.True(on.Count == spots.Count() && spots.All(q => on.Any(t => Near(t, q))));
             }
         }
+        Assert.True(deadEnds && switches == switchTime < 60);
     }
 
     [Fact]
     public void BuildingsFillTheFreeCellsByShape()
     {
-        Play.Boot();
-        Random.InitState(1);
-        omgevingManager m = W;
-        m.gebouwen1Amound = 400; // the script's own pool sizes
-        m.gebouwenhoek1Amound = m.gebouwenrecht1Amound = m.gebouwen4Amound = 100;
-        Player.Frame();
-        Assert.True(m.omgevingSoort[0]); // city
-        Play.StartRun();
-        Play.Car.transform.position += P(0, 0, 51.2f);
-        Player.Wait(0.5f);
-        Play.Car.transform.position += P(51.2f, 0, 0);
-        Player.Wait(1.2f);
+        Play.Boot(); Random.InitState(1);
+        omgevingManager m = W; m.gebouwen1Amound = 800; // the example's full tiles take ~460
+        Player.Frame(); Assert.True(m.omgevingSoort[0]); // city
+        Play.StartRun(); Play.Car.transform.position += P(0, 0, 51.2f); Player.Wait(0.5f);
+        Play.Car.transform.position += P(51.2f, 0, 0); Player.Wait(1.2f);
         List<BoxCollider> city = Buildings();
         var names = m.gebouw1.Concat(m.gebouwhoek1).Concat(m.gebouwrecht1).Concat(m.gebouw4).Select(p => p.name + "(Clone)").ToList();
         Assert.All(city, b => Assert.Contains(b.gameObject.name, names));
@@ -156,11 +137,8 @@ public class WorldTests
             Vector3 tile = m.omgeving[i].position;
             for (int j = 0; j < 8; j++) // one building on each building cell, none on the road
                 for (int k = 0; k < 8; k++)
-                    Assert.Equal(V(m.newRoad[i]).bouwGrond[j, k] ? 1 : 0, city.Count(b =>
-                    {
-                        Vector3 c = b.transform.position + b.transform.rotation * b.center;
-                        return Mathf.Abs(tile.x + 3.2f + (k - 4) * 6.4f - c.x) < b.size.x / 2 && Mathf.Abs(tile.z - 3.2f - (j - 4) * 6.4f - c.z) < b.size.z / 2;
-                    }));
+                    Assert.Equal(V(m.newRoad[i]).bouwGrond[j, k] ? 1 : 0, city.Count(b => // square ones
+                        Near(b.transform.position + b.transform.rotation * b.center, tile + P(3.2f + (k - 4) * 6.4f, 0, -3.2f - (j - 4) * 6.4f), b.size.x / 2)));
             turns.UnionWith(city.Where(b => b.size.x > 6.4f && OnTile(b.transform.position, tile)).Select(b => (int)System.Math.Round(b.transform.eulerAngles.y)));
         }
         Assert.Equal(4, turns.Count); // 2x2 buildings turned every way
@@ -170,39 +148,36 @@ public class WorldTests
     [Fact]
     public void J12_WorldObstacles()
     {
-        Play.Boot();
-        Play.StartRun();
+        Play.Boot(); Play.StartRun();
         Assert.DoesNotContain(All<roadSideScript>(), r => r.policeCar);
         Player.Wait(4.2f);
         Transform police = W.newRoad[1].GetComponent<roadSideScript>().policeCar; // a straight piece came in
         Assert.True(police.gameObject.activeSelf && police.CompareTag("_policeCar") && !police.GetComponent<vehicleBehaviour>().canMove);
-        Player.Wait(1.5f);
-        Assert.True(police.GetComponent<vehicleBehaviour>().canMove);
+        Player.Wait(1.5f); Assert.True(police.GetComponent<vehicleBehaviour>().canMove);
     }
 
     [Fact]
     public void J13_SpecialCars()
     {
-        Play.Boot(); // Santa, the default car
-        Play.StartRun();
+        Play.Boot(); Play.StartRun(); // Santa, the default car
         Player.Wait(0.3f);
         Transform arm = All<SantaScript>().Single().arm[0].transform;
         Rigidbody[] Presents() => All<Rigidbody>().Where(r => r.gameObject.name.StartsWith("present")).ToArray();
         Assert.True(All<enableSneeuw>().Single().GetComponent<ParticleSystem>().enableEmission);
         int n = Presents().Length;
         float up = arm.localEulerAngles.x;
-        Player.Wait(1f);
-        Assert.True(Presents().Length == n + 1 && arm.localEulerAngles.x != up);
-        Player.Wait(1f);
-        Assert.True(Presents().Length == n + 2 && arm.localEulerAngles.x == up);
+        Player.Wait(1f); Assert.True(Presents().Length == n + 1 && arm.localEulerAngles.x != up);
+        Player.Wait(1f); Assert.True(Presents().Length == n + 2 && arm.localEulerAngles.x == up);
         Assert.Contains(Presents(), r => r.transform.position.y > 2); // thrown up
     }
 
     [Fact]
     public void FlippersLiftPoliceRoadblocksGoBackInPlaceAndSwitchOffWhenFallen()
     {
-        Play.Boot();
-        Player.Frame();
+        Play.Boot(); Player.Frame();
+        int z = -90;
+        foreach (Transform r in W.wegdeel.Where(r => r.GetComponent<roadSideScript>()).Take(2)) // two straight pieces over the start
+        { r.position = P(0, 100, z += 60); r.gameObject.SetActive(true); }
         Transform[] flippers = All<flipperScript>().Select(f => f.transform).OrderBy(f => f.position.z).ToArray();
         Spawn<Rigidbody>(Traffic[0], flippers[1].position + P(0, 0.3f, 0));
         Rigidbody car = Play.Car.rb, police = Spawn<Rigidbody>(Army.police, flippers[0].position + P(0, 0.3f, 0));
@@ -211,25 +186,20 @@ public class WorldTests
         Assert.Equal(0.25f, flippers[1].localPosition.y, 3); // traffic does not lift it
         Assert.Equal(0.5f, flippers[0].localPosition.y, 3);
         Assert.True(police.velocity.y > 5 && car.velocity.y < 1); // blasts all but the player
-        Player.Wait(0.5f);
-        Assert.Equal(0.25f, flippers[0].localPosition.y, 3);
+        Player.Wait(0.5f); Assert.Equal(0.25f, flippers[0].localPosition.y, 3);
         objectPositionReset block = Spawn<objectPositionReset>(Army.roadBlockPolice, P(0, 0.79f, 300));
         Player.Frame();
         block.pilon.position += P(3, 0, 1);
         block.objectToSet[2].gameObject.SetActive(false);
-        block.gameObject.SetActive(false);
-        block.gameObject.SetActive(true);
-        Player.Wait(0.05f);
-        Assert.True(block.objectToSet.All(t => t.gameObject.activeSelf) && Vector3.Distance(block.objectPosition[0], block.pilon.localPosition) < 0.1f);
+        block.gameObject.SetActive(false); block.gameObject.SetActive(true);
+        Player.Wait(0.05f); Assert.True(block.objectToSet.All(t => t.gameObject.activeSelf) && Vector3.Distance(block.objectPosition[0], block.pilon.localPosition) < 0.1f);
         block.pilon.position += P(0, -8, 0); // the cone fell off the world
-        Player.Frame();
-        Assert.False(block.gameObject.activeSelf);
+        Player.Frame(); Assert.False(block.gameObject.activeSelf);
         block = Spawn<objectPositionReset>(Army.roadBlockPolice, P(0, 0.79f, 320));
         Player.Wait(0.05f);
         block.pilon.localPosition += P(0, 2, 0);
         block.transform.position = P(0, -5.2f, 320); // the roadblock itself fell
-        Player.Frame();
-        Assert.False(block.gameObject.activeSelf);
+        Player.Frame(); Assert.False(block.gameObject.activeSelf);
     }
 
     [Fact]
@@ -238,25 +208,20 @@ public class WorldTests
         BootCar(2, 27);
         Play.StartRun();
         Until(() => Count("dropping oil") == 1, 2.5f);
-        float dropped = Time.time;
-        Transform car = Play.Car.transform, oil = All<oilTrigger>().Single().transform;
+        float dropped = Time.time; Transform car = Play.Car.transform, oil = All<oilTrigger>().Single().transform;
         Assert.True(Vector3.Distance(oil.position, car.position - car.forward * 2) < 0.5f && Play.Car.blubSound.isPlaying);
         Player.Wait(0.5f);
         var police = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
         float grip = police.tireFriction, top = police.maxSpeedForward;
-        Player.Wait(0.05f);
-        Assert.True(police.tireFriction == 0 && police.maxSpeedForward == 0);
-        Player.Wait(0.8f);
-        Assert.Equal(0, police.tireFriction);
+        Player.Wait(0.05f); Assert.True(police.tireFriction == 0 && police.maxSpeedForward == 0);
+        Player.Wait(0.8f); Assert.Equal(0, police.tireFriction);
         Player.Wait(0.3f); // a police car gets them back after 1 s
         Assert.True(police.tireFriction == grip && police.maxSpeedForward == top);
         police.transform.position += P(20, 0, 0);
         var swat = Spawn<EVP.VehicleController>(Army.swat, oil.position + P(0, 1, 0));
         top = swat.maxSpeedForward;
-        Player.Wait(0.3f);
-        Assert.Equal(0, swat.maxSpeedForward);
-        Player.Wait(0.3f); // a swat truck after 0.5 s
-        Assert.True(swat.maxSpeedForward == top && Count("dropping oil") == 2);
+        Player.Wait(0.3f); Assert.Equal(0, swat.maxSpeedForward);
+        Player.Wait(0.3f); Assert.True(swat.maxSpeedForward == top && Count("dropping oil") == 2); // a swat truck after 0.5 s
         Until(() => !oil, 4f);
         Assert.True(Time.time - dropped > 4.9f);
     }
@@ -264,8 +229,7 @@ public class WorldTests
     [Fact]
     public void TankerExplodesOnceOnVehiclesAndResets()
     {
-        Play.Boot();
-        Play.StartRun();
+        Play.Boot(); Play.StartRun();
         tankerScript tanker = Spawn<tankerScript>(Traffic[2], P(0, 1.1f, 14));
         Texture paint = tanker.truckRenderer.material.mainTexture;
         Player.Frame();
@@ -275,25 +239,20 @@ public class WorldTests
         Assert.Same(tanker.blackTexture, tanker.truckRenderer.material.mainTexture);
         Player.Wait(1.5f);
         Spawn<Rigidbody>(Army.police, tanker.transform.position);
-        Player.Wait(0.1f);
-        Assert.False(tanker.explosie.isPlaying); // only once
+        Player.Wait(0.1f); Assert.False(tanker.explosie.isPlaying); // only once
         tanker.transform.position += P(30, 0, 0);
-        tanker.gameObject.SetActive(false);
-        tanker.gameObject.SetActive(true);
+        tanker.gameObject.SetActive(false); tanker.gameObject.SetActive(true);
         Assert.True(tanker.truckRenderer.material.mainTexture == paint && !tanker.fire.enableEmission);
         Spawn<Rigidbody>(Traffic[0], tanker.transform.position);
-        Player.Wait(0.1f);
-        Assert.False(tanker.explosie.isPlaying); // traffic does not set it off
+        Player.Wait(0.1f); Assert.False(tanker.explosie.isPlaying); // traffic does not set it off
         Spawn<Rigidbody>(Army.swat, tanker.transform.position + P(0, 1, 0));
-        Player.Wait(0.1f);
-        Assert.True(tanker.explosie.isPlaying);
+        Player.Wait(0.1f); Assert.True(tanker.explosie.isPlaying);
     }
 
     [Fact]
     public void TankAimsAndShootsWithin20AndItsBulletBlastsAndGoes()
     {
-        Play.Boot();
-        Player.Frame();
+        Play.Boot(); Player.Frame();
         Rigidbody car = Play.Car.rb;
         tankShoot[] tanks = new[] { P(0, 0, -12), P(0, 0, -30), P(-3.5f, 0, -10) }
             .Select(p => Spawn<Transform>(Army.tank, car.transform.position + p).gameObject.GetComponentsInChildren<tankShoot>()[0]).ToArray();
@@ -304,8 +263,7 @@ public class WorldTests
         boomScript hit = bullets.OrderBy(b => b.transform.position.z).First();
         ParticleSystem ps = hit.ps;
         Until(() => ps.isPlaying, 1); // it hit the player's car
-        Assert.True(ps.gameObject.activeSelf);
-        Player.Wait(0.05f);
+        Assert.True(ps.gameObject.activeSelf); Player.Wait(0.05f);
         Assert.True(car.velocity.y > 2);
         Until(() => !hit && !ps, 1);
         Vector3 aim = tanks[2].transform.forward, to = car.transform.position + car.velocity - tanks[2].transform.position;
@@ -316,11 +274,10 @@ public class WorldTests
     [Fact]
     public void TimeTravelAndCar12TurnTheCameraGray()
     {
-        BootCar(0, 12);
-        Player.Frame();
+        BootCar(0, 12); Player.Frame();
         Assert.True(Camera.main.GetComponent<GrayscaleEffect>().enabled && Camera.main.GetComponent<Vignetting>().enabled);
-        BootCar(1, 27); // the DeLorean
-        Play.StartRun();
+        BootCar(1, 27); Play.StartRun(); // the DeLorean
+        All<eventManager>()[0].policeCar.gameObject.SetActive(false); // not in the way
         GrayscaleEffect gray = Camera.main.GetComponent<GrayscaleEffect>();
         vehicleBehaviour car = Play.Car;
         Assert.False(gray.enabled || Camera.main.GetComponent<Vignetting>().enabled);
@@ -333,10 +290,8 @@ public class WorldTests
             return gray.enabled;
         }, 9);
         Assert.True(Time.time - fast > 1 && Play.Find<AudioSource>("thunderSound").isPlaying && car.bliksemLight.activeSelf);
-        Player.Wait(0.1f);
-        Assert.False(car.bliksemLight.activeSelf || car.vonkjes.Any(v => v.enableEmission)); // no sparks while it recharges
-        float travelled = Time.time;
-        Until(() => !gray.enabled, 4); // the next time travel, back to colour
+        Player.Wait(0.1f); Assert.False(car.bliksemLight.activeSelf || car.vonkjes.Any(v => v.enableEmission)); // no sparks while it recharges
+        float travelled = Time.time; Until(() => !gray.enabled, 4); // the next time travel, back to colour
         Assert.True(Time.time - travelled > 2.9f);
     }
 
@@ -345,9 +300,7 @@ public class WorldTests
     {
         for (int bus = 0; bus < 2; bus++)
         {
-            BootCar(1 + bus, 28);
-            Play.StartRun();
-            Player.Frame();
+            BootCar(1 + bus, 28); Play.StartRun(); Player.Frame();
             Play.Car.GetComponent<EVP.VehicleController>().maxSpeedForward = 0; // boxed in
             Transform police = All<eventManager>()[0].policeCar; // caught
             police.position = Play.Car.transform.position + P(2.5f, 0, 0);
@@ -358,14 +311,12 @@ public class WorldTests
             Assert.Equal(bus == 0 ? "launchRocket" : "boomBus", anim.triggers[0]);
             if (bus == 0)
             {
-                Player.Wait(0.3f);
-                Assert.True(rocket.rocketParticles.enableEmission && Play.Find<AudioSource>("rocketSound").isPlaying);
+                Player.Wait(0.3f); Assert.True(rocket.rocketParticles.enableEmission && Play.Find<AudioSource>("rocketSound").isPlaying);
                 Until(() => Play.Logged("explosion!") && rocket.explosionParticles.isPlaying, 1.5f);
             }
             else
                 Until(() => Play.Logged("playing boom partciles") && Play.Logged("hit police"), 1);
-            Player.Wait(0.1f);
-            Assert.True(police.GetComponent<Rigidbody>().velocity.magnitude > 10 && !rocket && !Play.Gui.GameOver); // blasted away, no arrest
+            Player.Wait(0.1f); Assert.True(police.GetComponent<Rigidbody>().velocity.magnitude > 10 && !rocket && !Play.Gui.GameOver); // blasted away, no arrest
         }
     }
 }
