@@ -17,9 +17,8 @@ namespace UnityEngine.Advertisements
 
     public class MetaData
     {
-        public string category;
         public readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public MetaData(string category) { this.category = category; }
+        public MetaData(string category) { }
         public void Set(string key, object value) => values[key] = value;
     }
 

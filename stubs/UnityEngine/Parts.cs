@@ -26,7 +26,7 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
     public enum KeyCode { Escape }
 
     public struct Touch
@@ -67,7 +67,7 @@ namespace UnityEngine
             File.WriteAllLines(path, prefs.Select(p => p.Key + "\t" + (p.Value is int ? "i" : "s") + "\t" + p.Value));
     }
 
-    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
     public static class Application
     {
@@ -106,7 +106,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, MiddleCenter }
+    public enum TextAnchor { UpperCenter, MiddleCenter }
 
     [Serializable]
     public class GUIStyleState
@@ -168,14 +168,13 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        public bool loop;
         bool playing;
         float playedAt;
         bool emission_ = true;
 
         public void Play() { playing = true; playedAt = Time.time; }
         public void Stop() => playing = false;
-        public bool isPlaying => playing && (loop || Time.time - playedAt < duration);
+        public bool isPlaying => playing && Time.time - playedAt < duration;
         public bool IsAlive() => isPlaying;
         public bool enableEmission { get => emission_; set => emission_ = value; }
         public EmissionModule emission => new EmissionModule { system = this };

@@ -73,7 +73,7 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public float radius = 0.5f;
+        const float radius = 0.5f;
 
         /// <summary>The collider under the wheel, within its radius and a little suspension.</summary>
         public bool GetGroundHit(out WheelHit hit)
@@ -90,7 +90,6 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public GameObject gameObject;
         public Transform transform;
-        public Collider collider;
     }
 
     public struct RaycastHit
@@ -175,8 +174,8 @@ namespace UnityEngine
                     Resolve(a, b, all);
                     if (enter) messages.Add(() =>
                     {
-                        Send(a, "OnCollisionEnter", new Collision { relativeVelocity = rel, gameObject = b.c.gameObject, transform = b.c.transform, collider = b.c });
-                        Send(b, "OnCollisionEnter", new Collision { relativeVelocity = -rel, gameObject = a.c.gameObject, transform = a.c.transform, collider = a.c });
+                        Send(a, "OnCollisionEnter", new Collision { relativeVelocity = rel, gameObject = b.c.gameObject, transform = b.c.transform });
+                        Send(b, "OnCollisionEnter", new Collision { relativeVelocity = -rel, gameObject = a.c.gameObject, transform = a.c.transform });
                     });
                 }
             }
