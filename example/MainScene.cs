@@ -112,7 +112,7 @@ public static class MainScene
         });
     }
 
-    static ParticleSystem[] Smoke(Transform parent, string name, int n) => Fill(n, i => Particles(name + i, parent));
+    static ParticleSystem[] ParticleSet(Transform parent, string name, int n) => Fill(n, i => Particles(name + i, parent));
 
     static GameObject PlayerCar(GameObject cam, GameObject gui)
     {
@@ -130,7 +130,7 @@ public static class MainScene
         GameObject light = Obj("bliksemLight", null);
         light.Add<Light>();
         light.SetActive(false);
-        ParticleSystem[] smoke = Smoke(car.transform, "smoke", 6);
+        ParticleSystem[] smoke = ParticleSet(car.transform, "smoke", 6);
         car.Add<vehicleBehaviour>(v =>
         {
             v.rb = rb;
@@ -158,7 +158,7 @@ public static class MainScene
             v.handlingBias1 = CarData.HandlingBias(0); v.handlingBias2 = CarData.HandlingBias(1); v.handlingBias3 = CarData.HandlingBias(2);
             v.tireEffectParticles = tire;
         });
-        ParticleSystem[] ground = Smoke(car.transform, "ground", 16);
+        ParticleSystem[] ground = ParticleSet(car.transform, "ground", 16);
         car.Add<checkGroundmaterial>(g =>
         {
             g.RR = rr; g.RL = rl;
@@ -177,7 +177,7 @@ public static class MainScene
         Rigidbody rb = p.Body(mass);
         p.Add<EVP.VehicleController>(v => { v.maxSpeedForward = speed; v.maxDriveForce = mass * 12; v.tireFriction = 2; });
         Renderer mesh = Obj("mesh", p.transform).Mesh(name);
-        ParticleSystem[] smoke = Smoke(p.transform, "smoke", 6);
+        ParticleSystem[] smoke = ParticleSet(p.transform, "smoke", 6);
         p.Add<vehicleBehaviour>(v =>
         {
             v.police = true;
