@@ -14,7 +14,6 @@ public class CarTests
     static Transform Cam => Camera.main.transform;
     static void Swipe(float x1, float y1, float x2, float y2, float s = 0.3f) => Player.Swipe(s, new Vector2(x1, y1), new Vector2(x2, y2));
 
-    static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.StartsWith("Error: ") && l.Contains("Exception"));
     static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 
     static void BootToCarSelect()
@@ -67,7 +66,7 @@ public class CarTests
         Assert.Equal(1, PlayerPrefs.GetInt("collection"));
         Player.Wait(1.5f);
         Assert.Equal(1, Application.loadedLevel);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -92,7 +91,7 @@ public class CarTests
         Player.Tap(100, 660); // radGui's play button
         Player.Wait(1.5f);
         Assert.Equal(1, Application.loadedLevel);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -122,7 +121,7 @@ public class CarTests
         Assert.Equal(1, Application.loadedLevel);
         Assert.Same(unibill, GameObject.FindGameObjectsWithTag("unibill").Single());
         Assert.Single(GameObject.FindGameObjectsWithTag("adcolonyObj"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -139,7 +138,7 @@ public class CarTests
             Assert.Equal(collection, PlayerPrefs.GetInt("collection"));
             Assert.Equal(1, PlayerPrefs.GetInt(new[] { "", "2", "3" }[collection] + "carLock" + car));
         }
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -162,7 +161,7 @@ public class CarTests
         Player.Escape();
         Player.Wait(1.5f);
         Assert.Equal(1, Application.loadedLevel);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -198,7 +197,7 @@ public class CarTests
         Assert.Equal(new[] { "common", "epic", "legendary", "rare" }, rarities.OrderBy(r => r));
         Color bg = Camera.main.backgroundColor;
         Assert.True(Mathf.Abs(bg.r - 1) < 0.05f && Mathf.Abs(bg.g - 0.8f) < 0.05f && Mathf.Abs(bg.b - 0.2f) < 0.05f, bg.ToString());
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -220,7 +219,7 @@ public class CarTests
         Player.Escape();
         Player.Wait(1.5f);
         Assert.Equal(1, Application.loadedLevel);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -246,7 +245,7 @@ public class CarTests
         road.tag = "Untagged";
         Player.Frame();
         Assert.DoesNotContain(new[] { g.RRs2, g.RRg2, g.RLs2, g.RLg2, g.SH1, g.SH2, g.SH3, g.SH4 }, p => p.enableEmission);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -260,7 +259,7 @@ public class CarTests
         Assert.All(tyres, t => Assert.False(t.GetComponent<ParticleSystem>().enableEmission));
         checkGroundmaterial g = Play.Car.GetComponent<checkGroundmaterial>();
         Assert.False(g.RRg2.enableEmission || g.RLg2.enableEmission); // on grass, but off
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -277,7 +276,7 @@ public class CarTests
         panel.SetActive(false);
         Player.Wait(0.5f);
         Assert.Equal(z, icon.eulerAngles.z);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -291,7 +290,7 @@ public class CarTests
         Assert.Equal(1, Application.loadedLevel);
         Assert.Same(unibill, GameObject.FindGameObjectsWithTag("unibill").Single());
         Assert.Same(ads, GameObject.FindGameObjectsWithTag("adcolonyObj").Single());
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     static GameObject Prefab(string tag) => Host.Prefab(() => new GameObject(tag) { tag = tag });
@@ -335,7 +334,7 @@ public class CarTests
         }
         Assert.Contains("de kansen opgeteld zijn niet gelijk aan 100%, check wat je hebt ingevuld", Host.log);
         Assert.Contains("de echte kansen opgeteld zijn niet gelijk aan 100%, check wat je hebt ingevuld", Host.log);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -354,7 +353,7 @@ public class CarTests
         Assert.Equal(132, cam.transform.position.y, 1);
         Assert.Equal(2, cam.transform.position.x);
         Assert.Equal(-10, cam.transform.position.z);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -390,6 +389,6 @@ public class CarTests
         Player.Wait(1.5f); // let go: straight again
         Assert.InRange(car.kantel, 0, 0.2f);
         Assert.False(car.skidmarks[0].isPlaying || car.skidmarks[1].isPlaying);
-        NoExceptions();
+        Play.NoExceptions();
     }
 }

@@ -17,15 +17,6 @@ public class ChaseTests
     static float Heading => Play.Car.transform.eulerAngles.y;
     static float Forward => Vector3.Dot(Play.Car.rb.velocity, Play.Car.transform.forward);
 
-    /// <summary>Plays frames until the condition holds (at most the given game seconds); false if it never did.</summary>
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float end = Time.time + seconds; Time.time < end; Player.Frame()) if (done()) return true;
-        return done();
-    }
-
-    static void NoExceptions() =>
-        Assert.Empty(Host.log.Where(l => l.StartsWith("Error: ") && l.Contains("Exception")).Distinct());
 
     /// <summary>Takes the scene's police car (35 ahead at the start, coming head-on) out of the run.</summary>
     static void NoScenePolice() => ScenePolice.gameObject.SetActive(false);
@@ -62,7 +53,7 @@ public class ChaseTests
         Assert.True(vc.throttleInput == 0 && vc.handbrakeInput == 1 && vc.speed < before - 1, $"two fingers brake: {before} -> {vc.speed}");
         Player.Hold(2f, Left, Right);
         Assert.True(vc.throttleInput == -1 && Forward < -1, $"then reverse below speed 10: {Forward}");
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -79,9 +70,9 @@ public class ChaseTests
         Player.Wait(0.3f);
         Assert.True(police.canMove && police.GetComponent<EVP.VehicleController>().throttleInput > 0);
 
-        Assert.True(Until(() => Vector3.Dot(police.rb.velocity, car.transform.position - police.transform.position) > 20, 6), "the police turns toward the car");
+        Assert.True(Play.Until(() => Vector3.Dot(police.rb.velocity, car.transform.position - police.transform.position) > 20, 6), "the police turns toward the car");
         int score = Play.Gui.score;
-        Assert.True(Until(() => police.carDestroyed, 2), "the police wrecks itself on the car");
+        Assert.True(Play.Until(() => police.carDestroyed, 2), "the police wrecks itself on the car");
         Assert.True(police.carHealth < 0 && police.explosionParticles.isPlaying);
         Assert.True(Play.Gui.score >= score + 45, $"+15 for the crash, +30 for the wreck: {score} -> {Play.Gui.score}");
         Player.Wait(4.8f);
@@ -89,7 +80,7 @@ public class ChaseTests
         Player.Wait(0.4f);
         Assert.False(police.gameObject.activeSelf);
         Assert.True(police.carHealth == police.startHealth && !police.carDestroyed && !police.canMove, "back to the pool, mended");
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -103,12 +94,12 @@ public class ChaseTests
         Assert.Equal(2, Active("_policeCar"));
         Assert.Equal(0, Active("_heliPolice"));
 
-        Assert.True(Until(() => Play.Gui.score >= 30, 8), "the score reaches 30");
+        Assert.True(Play.Until(() => Play.Gui.score >= 30, 8), "the score reaches 30");
         Assert.Equal(2, Play.Gui.aantalSterren);
         Player.Wait(2.1f);
         Assert.Equal(4, Active("_policeCar"));
         Assert.Equal(1, Active("_heliPolice"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -121,10 +112,10 @@ public class ChaseTests
         Assert.Equal(3, Play.Gui.score);
         Assert.Equal("3", Hud("score"));
         Assert.Equal("100", Hud("money"));
-        Assert.True(Until(() => PlayerPrefs.GetInt("money") == 101, 6), "a coin on the road adds 1 cash");
+        Assert.True(Play.Until(() => PlayerPrefs.GetInt("money") == 101, 6), "a coin on the road adds 1 cash");
         Player.Frame();
         Assert.Equal("101", Hud("money"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -134,12 +125,12 @@ public class ChaseTests
         vehicleBehaviour car = Play.Car;
         Play.StartRun();
         NoScenePolice();
-        Assert.True(Until(() => car.carHealth < 60, 9), "the car crashes");
+        Assert.True(Play.Until(() => car.carHealth < 60, 9), "the car crashes");
         Assert.Equal(60 - 2 * car.GetComponent<EVP.VehicleController>().maxSpeedForward, car.carHealth, 1);
         Assert.True(car.BLp.enableEmission && car.BRp.enableEmission && !car.FLp.enableEmission && !car.WLp.enableEmission, "smoke for under a quarter of health");
         Assert.False(Play.Gui.GameOver);
 
-        Assert.True(Until(() => Play.Gui.GameOver, 4), "a second crash wrecks it");
+        Assert.True(Play.Until(() => Play.Gui.GameOver, 4), "a second crash wrecks it");
         Assert.True(car.carHealth < 0);
         Player.Frame();
         Assert.True(Play.Shows("wrecked"));
@@ -147,9 +138,9 @@ public class ChaseTests
         Assert.Equal(score, PlayerPrefs.GetInt("bestScore"));
         Player.Wait(1);
         Assert.True(Time.timeScale < 1, "slow motion");
-        Assert.True(Until(() => Play.Shows("top# " + score), 3), "the best score after the animation");
+        Assert.True(Play.Until(() => Play.Shows("top# " + score), 3), "the best score after the animation");
         Assert.True(Play.Shows("  win a new car"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -188,7 +179,7 @@ public class ChaseTests
         Player.Wait(2);
         Assert.Equal(score, gui.score);
         Assert.Equal(3, gui.aantalSterren);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     /// <summary>Walls round the car so that it stands still and nothing reaches it.</summary>
@@ -250,7 +241,7 @@ public class ChaseTests
             Round();
             Assert.Equal(string.Join(",", want), string.Join(",", Counts().Select((n, i) => want[i] < 0 ? -1 : n)));
         }
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     static GameObject Block(string tag, Vector3 position)
@@ -272,12 +263,12 @@ public class ChaseTests
         Vector3 Ahead(float d) => car.transform.position + car.transform.forward * d;
 
         GameObject slow = Block("obstacle", Ahead(3.2f));
-        Assert.True(Until(() => slow.GetComponent<Rigidbody>().velocity.z > 0.5f, 1), "the car pushes the block");
+        Assert.True(Play.Until(() => slow.GetComponent<Rigidbody>().velocity.z > 0.5f, 1), "the car pushes the block");
         Assert.Equal(60, car.carHealth);
         slow.SetActive(false);
 
         car.carHealth = car.startHealth = 1000;   // room for every hit
-        Assert.True(Until(() => car.rb.velocity.magnitude > 11, 5));
+        Assert.True(Play.Until(() => car.rb.velocity.magnitude > 11, 5));
         const float k = 4 / 2f;                     // the inspector's damageConstant, halved in Start
         foreach (var (tag, factor, points) in new[] { ("obstacle", 1f, 0), ("_policeCar", 0.8f, 15), ("_swat", 1f, 15), ("_armyJeep", 1.2f, 15), ("_tank", 2f, 15), ("hek", 0f, 2), ("hekBig", 0f, 10) })
         {
@@ -299,9 +290,9 @@ public class ChaseTests
         police.transform.rotation = car.transform.rotation;
         police.rb.velocity = Vector3.zero;
         float before = car.carHealth;
-        Assert.True(Until(() => car.carHealth < before, 0.5f));
+        Assert.True(Play.Until(() => car.carHealth < before, 0.5f));
         Assert.Equal(3 / 0.8f, (police.startHealth - police.carHealth) / (before - car.carHealth), 2);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -318,7 +309,7 @@ public class ChaseTests
             ScenePolice.transform.position = p + new Vector3(apart, 0, 0);
             Player.Wait(1.1f);
             Assert.False(Play.Gui.GameOver);
-            Assert.Equal(apart < 3, Until(() => Play.Gui.GameOver, 0.6f));
+            Assert.Equal(apart < 3, Play.Until(() => Play.Gui.GameOver, 0.6f));
         }
         Assert.True(Time.time < 1.6f);
         Player.Frame();
@@ -343,11 +334,11 @@ public class ChaseTests
         Play.StartRun();
         car = Play.Car;
         car.transform.eulerAngles = new Vector3(0, 0, 180);
-        Assert.True(Until(() => car.carHealth < 60, 0.6f));
+        Assert.True(Play.Until(() => car.carHealth < 60, 0.6f));
         Assert.Equal(10, car.carHealth);
         Assert.False(Play.Gui.GameOver);
-        Assert.True(Until(() => Play.Gui.GameOver, 0.6f));
+        Assert.True(Play.Until(() => Play.Gui.GameOver, 0.6f));
         Assert.Equal("wrecked", Play.Gui.gameOverText);
-        NoExceptions();
+        Play.NoExceptions();
     }
 }

@@ -17,7 +17,6 @@ public class MenuTests
     static int Money => PlayerPrefs.GetInt("money");
     static void Ago(TimeSpan t) => PlayerPrefs.SetString("sysString", DateTime.Now.Subtract(t).ToBinary().ToString());
 
-    static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.StartsWith("Error: ") && l.Contains("Exception"));
 
     /// <summary>Starts a run and ends it by the game's own arrest: the car is stopped between two walls
     /// with the scene's police car beside it, within 3, until it has stood still 1.3 s.</summary>
@@ -60,7 +59,7 @@ public class MenuTests
         Assert.True(Store.ready);
         Assert.True(Play.Logged("Error: IMO-SKU_Type3: 29 vs com.example.smashyroad.c2car29"));
         Assert.NotNull(GameObject.FindGameObjectWithTag("adcolonyObj"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -97,7 +96,7 @@ public class MenuTests
         Assert.False(Host.quit);
         Player.Escape();
         Assert.True(Host.quit);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -134,7 +133,7 @@ public class MenuTests
         float speed = car.GetComponent<Rigidbody>().velocity.magnitude;
         Assert.True(speed > 8);
         Assert.Equal(8 + speed / 8, cam.GetComponent<Camera>().orthographicSize, 0);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -155,7 +154,7 @@ public class MenuTests
         Assert.Equal(before + win, Money);
         Assert.True(Play.Shows(win + " cash earned"));
         Assert.False(Play.Gui.freeGift);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -201,7 +200,7 @@ public class MenuTests
         Player.Tap(960, 512);
         Assert.Equal(0, PlayerPrefs.GetInt("canCollectPi"));
         Assert.True(Play.Logged("loaded scene SceneBeforeBoot"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -228,7 +227,7 @@ public class MenuTests
         Player.Wait(1.5f);
         Assert.True(Play.Shows("1500 cash earned"));
         Assert.False(Play.Shows("special offer"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -261,7 +260,7 @@ public class MenuTests
         Assert.Equal(money, Money); // no cash for a car bought in the car selection
         Player.Frame();
         Assert.Equal("button", Host.drawn.Single(d => d.style == "stylePlay").kind);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]

@@ -27,4 +27,14 @@ public static class Play
     /// <summary>True when the GUI drew a box or button with this text in the last frame.</summary>
     public static bool Shows(string text) => Host.drawn.Any(d => d.text == text);
     public static bool Logged(string line) => Host.log.Contains(line);
+
+    /// <summary>No script threw: the stand-in logs a caught exception as an error line.</summary>
+    public static void NoExceptions() => Assert.DoesNotContain(Host.log, l => l.StartsWith("Error: ") && l.Contains("Exception"));
+
+    /// <summary>Plays frames until the condition holds, for at most the given game seconds; false if it never did.</summary>
+    public static bool Until(System.Func<bool> done, float seconds)
+    {
+        for (float end = Time.time + seconds; Time.time < end && !done(); ) Player.Frame();
+        return done();
+    }
 }

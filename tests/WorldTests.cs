@@ -29,11 +29,7 @@ public class WorldTests
         Scenes.Start(); Player.Frame();
     }
 
-    static void Until(System.Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Player.FrameTime) Player.Frame();
-        Assert.True(done());
-    }
+    static void Until(System.Func<bool> done, float seconds) => Assert.True(Play.Until(done, seconds));
 
     static T Spawn<T>(GameObject prefab, Vector3 at) where T : Component
     {
