@@ -149,6 +149,7 @@ public class WorldTests
         Player.Wait(4.2f);
         Transform police = W.newRoad[1].GetComponent<roadSideScript>().policeCar; // a straight piece came in
         Assert.True(police.gameObject.activeSelf && police.CompareTag("_policeCar") && !police.GetComponent<vehicleBehaviour>().canMove);
+        Assert.True(OnTile(police.position, W.omgeving[1].position) && police.position.y < 5); // by its road piece
         Player.Wait(1.5f); Assert.True(police.GetComponent<vehicleBehaviour>().canMove);
     }
 

@@ -301,8 +301,8 @@ public class omgevingManager : MonoBehaviour {
 		newRoad[i].gameObject.SetActive(false);
 		newRoad[i] = pickRandomRoad(0);
 		newRoad[i].gameObject.GetComponent<omgevingValues>().notAvailable = true;
-		newRoad[i].gameObject.SetActive(true);
 		newRoad[i].position = new Vector3(omgeving[i].position.x, omgeving[i].position.y + 0.5f, omgeving[i].position.z);
+		newRoad[i].gameObject.SetActive(true);
 		if(!newRoad[i].gameObject.GetComponent<omgevingValues>().bouwGrond[4,4]){
 			//place traffic on the new side piece
 			StartCoroutine(trafficManager.GetComponent<trafficManager>().placeTraffic(newRoad[i]));
