@@ -66,6 +66,14 @@ public class CarTests
         Assert.Equal(1, PlayerPrefs.GetInt("collection"));
         Player.Wait(1.5f);
         Assert.Equal(1, Application.loadedLevel);
+
+        Player.Tap(100, 660); Player.Wait(0.3f); // back to the car selection: Desert 3 in front
+        Swipe(900, 400, 700, 400); Player.Wait(1.5f); // Desert 4, locked
+        Assert.Contains(Host.drawn, d => d.style == "styleKoop");
+        Player.Escape(); Player.Wait(1.5f);
+        int n = Host.log.Count;
+        Player.Tap(1175, 660); Player.Frame(); // Scene1's settings button, not the store's price button
+        Assert.True(Play.Shows("mute") && !Host.log.Skip(n).Any(l => l.Contains("urchase")));
         Play.NoExceptions();
     }
 

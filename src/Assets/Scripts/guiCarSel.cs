@@ -133,6 +133,7 @@ public class guiCarSel : MonoBehaviour {
 	IEnumerator LoadMainScene() {
 		
 		moveIn();
+		unibill.GetComponent<Purchaser>().tekoop = false;
 		float fadeTime = camm.GetComponent<cameraScript>().BeginFade(1);
 		yield return new WaitForSeconds(fadeTime + 0.2f);
 		
