@@ -174,14 +174,13 @@ public class MenuTests
         Assert.Equal(0, PlayerPrefs.GetInt("mute"));
         Assert.Equal(1f, AudioListener.volume);
 
-        // battery saver: "battery" 0 is quality 1, 1 is quality 2; two taps give both
-        // (the first tap only re-sets the pref: GUIScript.battery is not read from it)
+        // battery saver: on at the first start, "battery" 0 is quality 1, 1 is quality 2
         Player.Tap(960, 272);
-        int battery = PlayerPrefs.GetInt("battery");
-        Assert.Equal(battery + 1, QualitySettings.GetQualityLevel());
+        Assert.Equal(0, PlayerPrefs.GetInt("battery"));
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
         Player.Tap(960, 272);
-        Assert.Equal(1 - battery, PlayerPrefs.GetInt("battery"));
-        Assert.Equal(2 - battery, QualitySettings.GetQualityLevel());
+        Assert.Equal(1, PlayerPrefs.GetInt("battery"));
+        Assert.Equal(2, QualitySettings.GetQualityLevel());
 
         Player.Tap(640, 667);
         Assert.True(Play.Logged("OpenURL https://policy.example/privacy"));

@@ -166,6 +166,7 @@ public class GUIScript : MonoBehaviour {
 			styleMute.normal.background = orangeEmpty;
 		}
 		if (PlayerPrefs.GetInt ("battery") == 1) {
+			battery = true;
 			styleGraphics.normal.background = orangeEmpty;
 		}
 	}
