@@ -329,7 +329,12 @@ public class MenuTests
         Play.Gui.gameOver("wrecked");
         Player.Frame();
         Assert.True(Play.Shows("  free gift"));
-        Assert.Equal("button", Btn("styleKado").kind);
+        TapAt(Btn("styleKado")); // collected: the timer starts again
+        Player.Wait(4.1f);
+        Assert.False(Play.Gui.freeGift);
+        Ago(new TimeSpan(26, 0, 10));
+        Play.Gui.gameOver("wrecked");
+        Assert.True(Play.Gui.freeGift); // shown from the next scene on: the earned box stays in this one
     }
 
     [Fact]

@@ -139,7 +139,7 @@ public class GUIScript : MonoBehaviour {
 
 			TimeSpan difference = currentDate.Subtract(oldDate);
 			print ("Difference: " + difference);
-			timeleftHour = 4 - difference.Hours;
+			timeleftHour = 4 - (int)difference.TotalHours;
 			timeleftMinute = 60 - (difference.Minutes + 1);
 			if (timeleftHour <= 0 && timeleftMinute < 0 ||timeleftHour < 0 ) {
 				freeGift = true;
