@@ -17,7 +17,6 @@ public class ChaseTests
     static float Heading => Play.Car.transform.eulerAngles.y;
     static float Forward => Vector3.Dot(Play.Car.rb.velocity, Play.Car.transform.forward);
 
-
     /// <summary>Takes the scene's police car (35 ahead at the start, coming head-on) out of the run.</summary>
     static void NoScenePolice() => ScenePolice.gameObject.SetActive(false);
 

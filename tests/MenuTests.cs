@@ -17,7 +17,6 @@ public class MenuTests
     static int Money => PlayerPrefs.GetInt("money");
     static void Ago(TimeSpan t) => PlayerPrefs.SetString("sysString", DateTime.Now.Subtract(t).ToBinary().ToString());
 
-
     /// <summary>Starts a run and ends it by the game's own arrest: the car is stopped between two walls
     /// with the scene's police car beside it, within 3, until it has stood still 1.3 s.</summary>
     static void Crash()
@@ -29,8 +28,7 @@ public class MenuTests
         police.position = car.position + car.right * 2.6f;
         police.rotation = car.rotation;
         police.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        for (int i = 0; i < 180 && !Play.Gui.GameOver; i++) Player.Frame();
-        Assert.True(Play.Gui.GameOver);
+        Assert.True(Play.Until(() => Play.Gui.GameOver, 3));
     }
 
     /// <summary>Plays until the game over panels have slid in.</summary>
