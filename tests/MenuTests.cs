@@ -57,6 +57,7 @@ public class MenuTests
         Assert.True(Store.ready);
         Assert.True(Play.Logged("Error: IMO-SKU_Type3: 29 vs com.example.smashyroad.c2car29"));
         Assert.NotNull(GameObject.FindGameObjectWithTag("adcolonyObj"));
+        Assert.False(Player.Run("wait 2s")); // a mistyped input line is refused, and the start goes on
         Play.NoExceptions();
     }
 
