@@ -20,6 +20,7 @@ public class vehicleBehaviour : MonoBehaviour {
 	public Transform oilDrop;
 	public AudioSource blubSound;
 	bool hasBoomed;
+	bool hasBoomed2;
 	bool isBooming;
 
 	public float maxSteer = 15f;                // Определяет наибольший угол поворота транспортного средства
@@ -283,16 +284,18 @@ public class vehicleBehaviour : MonoBehaviour {
 		gameStarted = true;
 
 		if (!police) {
-			motorPower [carNr] *= 1.05f;
 			if (PlayerPrefs.GetInt ("collection") == 0) {
+				motorPower [carNr] *= 1.05f;
 				GetComponent<EVP.VehicleController> ().maxSpeedForward = motorPower [carNr] * 45f;
 				GetComponent<EVP.VehicleController> ().maxDriveForce = motorPower [carNr] * 12500f;
 				this.carHealth = this.startHealth = healthAmount [carNr];
 			} else if (PlayerPrefs.GetInt ("collection") == 1) {
+				motorPower2 [carNr] *= 1.05f;
 				GetComponent<EVP.VehicleController> ().maxSpeedForward = motorPower2 [carNr] * 45f;
 				GetComponent<EVP.VehicleController> ().maxDriveForce = motorPower2 [carNr] * 12500f;
 				this.carHealth = this.startHealth = healthAmount2[carNr];
 			} else if (PlayerPrefs.GetInt ("collection") == 2) {
+				motorPower3 [carNr] *= 1.05f;
 				GetComponent<EVP.VehicleController> ().maxSpeedForward = motorPower3 [carNr] * 45f;
 				GetComponent<EVP.VehicleController> ().maxDriveForce = motorPower3 [carNr] * 12500f;
 				this.carHealth = this.startHealth = healthAmount3[carNr];
@@ -913,7 +916,8 @@ public class vehicleBehaviour : MonoBehaviour {
 					} else if (carNr == 28 && carCollection == 2 && !hasBoomed) {
 						if (gameObject.transform.eulerAngles.z > 85f && gameObject.transform.eulerAngles.z < 275f) {
 							gameOver("busted");
-						} else {
+						} else if (!hasBoomed2) {
+							hasBoomed2 = true;
 							GameObject.FindGameObjectWithTag ("boomBus").GetComponent<Animator> ().SetTrigger ("boomBus");
 							Invoke ("setBoomingTrue", 5f);
 							isBooming = true;

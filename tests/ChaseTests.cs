@@ -114,6 +114,11 @@ public class ChaseTests
         Assert.True(Play.Until(() => PlayerPrefs.GetInt("money") == 101, 6), "a coin on the road adds 1 cash");
         Player.Frame();
         Assert.Equal("101", Hud("money"));
+        PlayerPrefs.SetInt("settings", 1); // particles off: a bush still grows back
+        var bush = UnityEngine.Object.Instantiate(UnityEngine.Object.FindObjectsOfType<omgevingManager>()[0].gebouw1Land[0], Play.Car.transform.position, Quaternion.identity).GetComponent<bushTrigger>();
+        int score = Play.Gui.score; Player.Frame();
+        Assert.True(!bush.treeMesh.GetComponent<MeshRenderer>().enabled && Play.Gui.score == score + 5);
+        Assert.True(Play.Until(() => bush.treeMesh.GetComponent<MeshRenderer>().enabled, 10.5f), "the bush is back after 10 s");
         Play.NoExceptions();
     }
 
@@ -240,6 +245,8 @@ public class ChaseTests
             Round();
             Assert.Equal(string.Join(",", want), string.Join(",", Counts().Select((n, i) => want[i] < 0 ? -1 : n)));
         }
+        UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("_heliArmy")); Player.Frame();
+        Round(); Assert.Equal(1, Active("_heliArmy")); // six stars make up a lost army heli
         Play.NoExceptions();
     }
 

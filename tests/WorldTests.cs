@@ -55,6 +55,10 @@ public class WorldTests
         Assert.Contains(Cars(), c => Near(c.transform.position, P(3.2f, 0, 118.4f)));
         Assert.Contains(m.munt, c => c.gameObject.activeSelf && Near(c.position, m.omgeving[1].position));
         Assert.True(Play.Logged("add roadblock"));
+        m.omgevingSoort = new[] { true, false, false }; // the city: street roads, no ground tag
+        Play.Car.transform.position += P(0, 0, 51.2f); Player.Frame();
+        for (int i = 3; i < 6; i++)
+            Assert.True(m.newRoad[i].GetComponent<Renderer>().material.mainTexture == m.texNormal[V(m.newRoad[i]).shape - 1] && m.newRoad[i].CompareTag("Untagged"));
     }
 
     [Fact]
@@ -86,7 +90,7 @@ public class WorldTests
                 Assert.True(Near(P(Jump(d.x), 0, Jump(d.z)), p - was[i], 0.01f));
                 if (p == was[i]) continue;
                 moved.Add(i); omgevingValues v = V(m.newRoad[i]);
-                if (!switched) Assert.Equal(soort == 1 ? "sand" : "grass", m.newRoad[i].tag);
+                if (!switched) Assert.Equal(soort == 1 ? "sand" : soort == 2 ? "grass" : "Untagged", m.newRoad[i].tag);
                 int h = p.x != was[i].x ? 1 : 0;
                 if (!v.bouwGrond[4, 4] && Mathf.Abs(h == 1 ? p.z - c.z : p.x - c.x) < 30 && (v.connectedTo[h] || v.connectedTo[h + 2])) blocks++;
                 if (++moves % 2 == 0) coined.Add(p);
@@ -219,8 +223,15 @@ public class WorldTests
         top = swat.maxSpeedForward;
         Player.Wait(0.3f); Assert.Equal(0, swat.maxSpeedForward);
         Player.Wait(0.3f); Assert.True(swat.maxSpeedForward == top && Count("dropping oil") == 2); // a swat truck after 0.5 s
+        var twice = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
+        Player.Wait(0.2f); twice.transform.position = All<oilTrigger>().Single(o => o.transform != oil).transform.position + P(0, 1, 0);
+        Player.Wait(1.1f); Assert.Equal(grip, twice.tireFriction); // a second slick within the second keeps no zero
+        Until(() => Time.time - dropped > 4.6f, 2f);
+        var late = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
+        Player.Wait(0.05f); Assert.Equal(0, late.maxSpeedForward);
         Until(() => !oil, 4f);
         Assert.True(Time.time - dropped > 4.9f);
+        Until(() => late.tireFriction == grip, 1f); // got back after the oil went
     }
 
     [Fact]

@@ -31,11 +31,11 @@ public class bushTrigger : MonoBehaviour
                 }     
 
                 treeMesh.GetComponent<MeshRenderer>().enabled = false;
+                Invoke("enableAgain", 10);
 
                 if (particles == 0)
                 {
                     bushParticles.Play();
-                    Invoke("enableAgain", 10);
                     Invoke("disableParticles", 2);
                 }
             }

@@ -161,6 +161,8 @@ namespace UnityEngine
             return r;
         }
 
+        public void StopAllCoroutines() => Host.routines.RemoveAll(r => r.owner == this);
+
         public static void print(object message) => Debug.Log(message);
     }
 

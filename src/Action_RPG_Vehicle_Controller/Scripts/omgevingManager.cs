@@ -355,8 +355,8 @@ public class omgevingManager : MonoBehaviour {
 		int shape = road.GetComponent<omgevingValues>().shape;
 		if(shape != 0){
 			if(omgevingSoort[0]){
-				road.GetComponent<Renderer>().material.mainTexture = texGrass[shape-1];
-				road.tag = "grass";
+				road.GetComponent<Renderer>().material.mainTexture = texNormal[shape-1];
+				road.tag = "Untagged";
 			}
 			if(omgevingSoort[1]){
 				road.GetComponent<Renderer>().material.mainTexture = texDessert[shape-1];
@@ -800,7 +800,8 @@ public class omgevingManager : MonoBehaviour {
 		
 		//maak een 2x2 gebouw
 		else if(grootte == 4){
-			for(int k = building4Nr; k < gebouwen4.Count; k++){
+			for(int n = 0; n < gebouwen4.Count; n++){
+				int k = (building4Nr + n) % gebouwen4.Count;
 				if(!gebouwen4[k].activeInHierarchy){
 					gebouwen4[k].transform.position = positie;
 					gebouwen4[k].transform.eulerAngles = new Vector3(0,rotation,0);
@@ -809,10 +810,10 @@ public class omgevingManager : MonoBehaviour {
 					break;
 				}
 			}
+			building4Nr++;
 			if(building4Nr > gebouwen4.Count-1){
 				building4Nr = 0;
 			}
-			building4Nr++;
 		}
 		#endregion
 	}

@@ -180,6 +180,7 @@ public class carSelector : MonoBehaviour {
 	void setTrue(ref bool colorToSet) {
 		green = blue = purple = gold = false;
 		colorToSet = true;
+		StopAllCoroutines ();
 		StartCoroutine (colorShift ());
 		setRarity ();
 	}
@@ -374,6 +375,7 @@ public class carSelector : MonoBehaviour {
 					dt = 1f;
 				}
 				glassDelta = ((touch.deltaPosition.x * dt) / Screen.width);
+				glassDeltaY = 0f;
                 if (Mathf.Abs(touch.deltaPosition.y) > Mathf.Abs(touch.deltaPosition.x))
                 {
                     //we swiped more vertically than horizontally

@@ -82,6 +82,12 @@ public class checkGroundmaterial : MonoBehaviour{
 					RRg2Em.enabled = true;
 					RRs2Em.enabled = false;
 				} else if (!getInfo1.collider.gameObject.CompareTag ("water")) {
+					RRg2Em.enabled = false;
+					RRs2Em.enabled = false;
+					SH1Em.enabled = false;
+					SH2Em.enabled = false;
+					SH3Em.enabled = false;
+					SH4Em.enabled = false;
 					if (getInfo1.collider.gameObject.CompareTag ("sh1")) {
 						if (SH1.isPlaying == false) {
 							SH1.Play ();
@@ -102,13 +108,6 @@ public class checkGroundmaterial : MonoBehaviour{
 							SH4.Play ();
 						}
 						SH4Em.enabled = true;
-					} else {
-						RRg2Em.enabled = false;
-						RRs2Em.enabled = false;
-						SH1Em.enabled = false;
-						SH2Em.enabled = false;
-						SH3Em.enabled = false;
-						SH4Em.enabled = false;
 					}
 				}
 			}

@@ -6,6 +6,7 @@ public class radCameraScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		targetPosX = gameObject.transform.position.x;
+		targetPosY = gameObject.transform.position.y;
 		targetPosZ = gameObject.transform.position.z;
 	}
 	public int gotoPosY = 132;

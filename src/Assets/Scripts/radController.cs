@@ -43,7 +43,7 @@ public class radController : MonoBehaviour {
             float z = 0f;
             float y = 3 * i;
             float x = 0f;
-            float angle = i * (360/aantalInRad);
+            float angle = i * (360f/aantalInRad);
             x = (25)*Mathf.Cos(angle*Mathf.PI/180);
             y = (25)* Mathf.Sin(angle* Mathf.PI / 180);
             if(kans <= kansCommon-1)

@@ -89,6 +89,7 @@ public class eventManager : MonoBehaviour {
 								policeCar.gameObject.SetActive(true);
 								policeCar.position = new Vector3(policeCar.position.x, policeCar.position.y, mainCar.position.z+35);
 								trafficManager.GetComponent<trafficManager>().gameStarted = true;
+								break;
 							}
 						}
 					}

@@ -15,7 +15,7 @@ public class oilTrigger : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other){
-		if (other.tag == "_policeCar" || other.tag == "_swat" || other.tag == "_armyJeep" ) {
+		if ((other.tag == "_policeCar" || other.tag == "_swat" || other.tag == "_armyJeep") && other.GetComponent<EVP.VehicleController>().maxSpeedForward > 0) {
 			float grip = other.GetComponent<EVP.VehicleController>().tireFriction;
 			float speedMax = other.GetComponent<EVP.VehicleController>().maxSpeedForward;
 
@@ -24,21 +24,21 @@ public class oilTrigger : MonoBehaviour {
 				other.GetComponent<EVP.VehicleController>().tireFriction = 0;
 				other.GetComponent<EVP.VehicleController>().maxSpeedForward = 0;
 		
-				StartCoroutine(resetValues(1, other, grip, speedMax));				
+				other.GetComponent<EVP.VehicleController>().StartCoroutine(resetValues(1, other, grip, speedMax));				
 			}
 
 			if (other.tag == "_swat"){
 				other.GetComponent<EVP.VehicleController>().tireFriction = 0;
 				other.GetComponent<EVP.VehicleController>().maxSpeedForward = 0;
 		
-				StartCoroutine(resetValues(0.5f, other, grip, speedMax));	
+				other.GetComponent<EVP.VehicleController>().StartCoroutine(resetValues(0.5f, other, grip, speedMax));	
 			}
 
 			if (other.tag == "_armyJeep"){
 				other.GetComponent<EVP.VehicleController>().tireFriction = 0;
 				other.GetComponent<EVP.VehicleController>().maxSpeedForward = 0;
 		
-				StartCoroutine(resetValues(0.5f, other, grip, speedMax));	
+				other.GetComponent<EVP.VehicleController>().StartCoroutine(resetValues(0.5f, other, grip, speedMax));	
 			}
 		}
 	}

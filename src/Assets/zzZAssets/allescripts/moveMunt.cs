@@ -20,10 +20,10 @@ public class moveMunt : MonoBehaviour {
     void Update () {
 
                
+        target = Mathf.Lerp(target, muntYtarget, Time.deltaTime * 5);   //naarboven toe schommelend
+
         for (int i = 0; i < munt.Length; i++)
         {
-
-            target = Mathf.Lerp(target, muntYtarget, Time.deltaTime * 5);   //naarboven toe schommelend
 
             munt[i].transform.position = new Vector3(munt[i].transform.position.x, target , munt[i].transform.position.z);
 

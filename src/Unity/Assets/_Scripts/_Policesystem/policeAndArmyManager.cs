@@ -175,7 +175,7 @@ public class policeAndArmyManager : MonoBehaviour {
 			blockTankAmount = 1;
 			StartCoroutine(getSwatAmount(swatAmount));
 			StartCoroutine(getArmyJeepAmount(armyJeepAmount));
-			getArmyHeliAmount(policeHeliAmount);
+			getArmyHeliAmount(armyHeliAmount);
 			StartCoroutine(getTankAmount(tankAmount));
 		}
 		Invoke ("checkValues", 2f);
