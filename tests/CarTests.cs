@@ -70,8 +70,8 @@ public class CarTests
         Player.Tap(100, 660); Player.Wait(0.3f); // back to the car selection: Desert 3 in front
         Swipe(900, 400, 700, 400); Player.Wait(1.5f); // Desert 4, locked
         Assert.Contains(Host.drawn, d => d.style == "styleKoop");
-        Touch Finger(TouchPhase phase, float dx, float dy) => new Touch { position = new Vector2(640, 360), deltaPosition = new Vector2(dx, dy), deltaTime = Player.FrameTime, phase = phase };
-        Player.Frame(new[] { Finger(TouchPhase.Began, 0, 0) }); Player.Frame(new[] { Finger(TouchPhase.Moved, 0, 10) }); // one finger: up, then sideways
+        Touch Finger(TouchPhase phase, float dx, float dy) => Player.Finger(0, new Vector2(640, 360), phase, new Vector2(dx, dy));
+        Player.Frame(new[] { Finger(TouchPhase.Began, 0, 0) }); Player.Frame(new[] { Finger(TouchPhase.Moved, 0, -10) }); // one finger: up, then sideways
         float y = Cam.position.y; Player.Frame(new[] { Finger(TouchPhase.Moved, 30, 0) }); Player.Frame(new[] { Finger(TouchPhase.Ended, 0, 0) });
         Assert.Equal(y, Cam.position.y);
         Player.Escape(); Player.Wait(1.5f);
