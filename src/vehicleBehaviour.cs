@@ -130,7 +130,7 @@ public class vehicleBehaviour : MonoBehaviour {
 	void dropOil(){
 		Debug.Log ("dropping oil");
 		blubSound.GetComponent<AudioSource> ().Play ();
-		Transform oilDropClone = Instantiate(oilDrop, new Vector3(transform.position.x, transform.position.y, transform.position.z) + transform.forward * -2f, Quaternion.identity);
+		Instantiate(oilDrop, transform.position + transform.forward * -2f, Quaternion.identity);
 
 		Invoke ("dropOil", 2f);
 	}
@@ -881,18 +881,15 @@ public class vehicleBehaviour : MonoBehaviour {
 			foreach (GameObject item in ar) {
 				policeCars.Add (item);
 			}
-			ar =  new GameObject[]{};
 			ar = GameObject.FindGameObjectsWithTag ("_swat");
 			foreach (GameObject item in ar) {
 				policeCars.Add (item);
 			}
-			ar =  new GameObject[]{};
 			ar = GameObject.FindGameObjectsWithTag ("_armyJeep");
 			foreach (GameObject item in ar) {
 				policeCars.Add (item);
 			}
 
-			ar =  new GameObject[]{};
 			ar = GameObject.FindGameObjectsWithTag ("_tank");
 			foreach (GameObject item in ar) {
 				policeCars.Add (item);

@@ -132,41 +132,41 @@ public class omgevingManager : MonoBehaviour {
 		
 		for(int i = 0; i < gebouwen1Amound; i++){
 			int g = Random.Range(0,gebouw1.Length);
-			GameObject gebouw = Instantiate(gebouw1[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouw1[g]);
 			gebouw.SetActive(false);
 			gebouwen1.Add(gebouw);
 		}
 
 		for(int i = 0; i < gebouwenhoek1Amound; i++){
 			int g = Random.Range(0,gebouwhoek1.Length);
-			GameObject gebouw = Instantiate(gebouwhoek1[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouwhoek1[g]);
 			gebouw.SetActive(false);
 			gebouwenhoek1.Add(gebouw);
 		}
 
 		for(int i = 0; i < gebouwenrecht1Amound; i++){
-			GameObject gebouw = Instantiate(gebouwrecht1[0]) as GameObject;
+			GameObject gebouw = Instantiate(gebouwrecht1[0]);
 			gebouw.SetActive(false);
 			gebouwenrecht1.Add(gebouw);
 		}
 		
 		for(int i = 0; i < gebouwen4Amound; i++){
 			int g = Random.Range(0,gebouw4.Length);
-			GameObject gebouw = Instantiate(gebouw4[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouw4[g]);
 			gebouw.SetActive(false);
 			gebouwen4.Add(gebouw);
 		}
 		
 		for(int i = 0; i < gebouwen9Amound; i++){
 			int g = Random.Range(0,gebouw9.Length);
-			GameObject gebouw = Instantiate(gebouw9[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouw9[g]);
 			gebouw.SetActive(false);
 			gebouwen9.Add(gebouw);
 		}
 		
 		for(int i = 0; i < gebouwenLangAmound; i++){
 			int g = Random.Range(0,gebouwLang.Length);
-			GameObject gebouw = Instantiate(gebouwLang[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouwLang[g]);
 			gebouw.SetActive(false);
 			gebouwenLang.Add(gebouw);
 		}
@@ -183,11 +183,11 @@ public class omgevingManager : MonoBehaviour {
 			GameObject gebouw;
 			if(r != 15){
 				int g = Random.Range(0,gebouw1Woestijn.Length);
-				gebouw = Instantiate(gebouw1Woestijn[g]) as GameObject;
+				gebouw = Instantiate(gebouw1Woestijn[g]);
 			}
 			else{
 				int g = Random.Range(0,gebouw1WoestijnRock.Length);
-				gebouw = Instantiate(gebouw1WoestijnRock[g]) as GameObject;
+				gebouw = Instantiate(gebouw1WoestijnRock[g]);
 			}
 			gebouw.SetActive(false);
 			gebouwen1Woestijn.Add(gebouw);
@@ -195,7 +195,7 @@ public class omgevingManager : MonoBehaviour {
 		
 		for(int i = 0; i < gebouwen4AmoundWoestijn; i++){
 			int g = Random.Range(0,gebouw4Woestijn.Length);
-			GameObject gebouw = Instantiate(gebouw4Woestijn[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouw4Woestijn[g]);
 			gebouw.SetActive(false);
 			gebouwen4Woestijn.Add(gebouw);
 		}
@@ -212,11 +212,11 @@ public class omgevingManager : MonoBehaviour {
 			GameObject gebouw;
 			if(r != 15){
 				int g = Random.Range(0,gebouw1Land.Length);
-				gebouw = Instantiate(gebouw1Land[g]) as GameObject;
+				gebouw = Instantiate(gebouw1Land[g]);
 			}
 			else{
 				int g = Random.Range(0,gebouw1LandRock.Length);
-				gebouw = Instantiate(gebouw1LandRock[g]) as GameObject;
+				gebouw = Instantiate(gebouw1LandRock[g]);
 			}
 			gebouw.SetActive(false);
 			gebouwen1Land.Add(gebouw);
@@ -224,7 +224,7 @@ public class omgevingManager : MonoBehaviour {
 		
 		for(int i = 0; i < gebouwen4AmoundLand; i++){
 			int g = Random.Range(0,gebouw4Land.Length);
-			GameObject gebouw = Instantiate(gebouw4Land[g]) as GameObject;
+			GameObject gebouw = Instantiate(gebouw4Land[g]);
 			gebouw.SetActive(false);
 			gebouwen4Land.Add(gebouw);
 		}

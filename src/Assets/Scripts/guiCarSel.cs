@@ -105,10 +105,10 @@ public class guiCarSel : MonoBehaviour {
 		if( moveGui){
 
 			if(moveDir == "in"){
-				target = Mathf.Lerp( (float)target , 0f, Time.deltaTime * 7 );
+				target = Mathf.Lerp( target , 0f, Time.deltaTime * 7 );
 			}
 			if(moveDir == "out"){
-				target = Mathf.Lerp( (float)target,(float) X, Time.deltaTime * 2 );
+				target = Mathf.Lerp( target, X, Time.deltaTime * 2 );
 			}
 
 		}

@@ -17,7 +17,7 @@ public class radCameraScript : MonoBehaviour {
 	void Update () {
 		if(spin)
 		{
-			targetPosY = Mathf.Lerp (targetPosY, (float)gotoPosY, Time.deltaTime*speed);
+			targetPosY = Mathf.Lerp (targetPosY, gotoPosY, Time.deltaTime*speed);
 			gameObject.transform.position = new Vector3(targetPosX, targetPosY, targetPosZ);
 		}
 	}

@@ -41,7 +41,7 @@ public class radGui : MonoBehaviour {
 			}
 			if(moveDir == "out")
 			{
-				target = Mathf.Lerp (target, (float)X, Time.deltaTime*2);
+				target = Mathf.Lerp (target, X, Time.deltaTime*2);
 				
 			}
 		}

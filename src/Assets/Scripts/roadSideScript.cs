@@ -17,7 +17,7 @@ public class roadSideScript : MonoBehaviour {
     {
         eventManager = GameObject.FindGameObjectWithTag("eventManager");
             if(eventManager.GetComponent<eventManager>().gameStarted)
-        policeCar = (Transform)Instantiate(policeCarPrefab, policeCarTarget.position, policeCarTarget.rotation);
+        policeCar = Instantiate(policeCarPrefab, policeCarTarget.position, policeCarTarget.rotation);
     }
 	
 }

@@ -32,7 +32,7 @@ public class tankShoot : MonoBehaviour
         if(Vector3.Distance(mainCar.position, transform.position) < 20)
         {
              shootParticles.Play();
-            GameObject BulletHandler = (GameObject)Instantiate(bullet, shootPos.position, Quaternion.identity);
+            GameObject BulletHandler = Instantiate(bullet, shootPos.position, Quaternion.identity);
 
             BulletHandler.GetComponent<Rigidbody>().velocity = parent.GetComponent<Rigidbody>().velocity; 
 

@@ -399,7 +399,7 @@ public class GUIScript : MonoBehaviour {
 				target = Mathf.Lerp(target, 0, Time.deltaTime * 7);
 			}
 			if (moveDir == "out") {
-				target = Mathf.Lerp(target, (float)X, Time.deltaTime * 2);
+				target = Mathf.Lerp(target, X, Time.deltaTime * 2);
 			}
 
 		}
@@ -696,7 +696,7 @@ public class GUIScript : MonoBehaviour {
 		moveDir = "in";
 		moveGui = true;
 		Invoke ("moveFalse",3);
-		target = -(float)X;
+		target = -X;
 	}
 	public void moveOut(){
 		scoreCounter = Time.time;
@@ -810,7 +810,7 @@ public class GUIScript : MonoBehaviour {
 	IEnumerator showGift(){
 		
 		hideGui = true;
-		present = Instantiate (kado, new Vector3 (mainCam.transform.position.x, mainCam.transform.position.y, mainCam.transform.position.z) + mainCam.transform.forward * 10, Quaternion.identity);
+		present = Instantiate (kado, mainCam.transform.position + mainCam.transform.forward * 10, Quaternion.identity);
 		present.transform.parent = mainCam.transform;
 		targetVariable = 4.2f;
 		addMoneySound.GetComponent<AudioSource>().Play();
@@ -868,8 +868,8 @@ public class GUIScript : MonoBehaviour {
 				GUI.Box (new Rect (X / 2 - Y / 20, Y / 2 - Y / 10 - moveFloat1 * X, Y / 20, Y / 10), string.Empty + gameOverText, styleGameOverText);
 			
 			
-				styleScore.fontSize = (int)(Y / 15);
-				styleStroke2.fontSize = (int)(Y / 15);
+				styleScore.fontSize = Y / 15;
+				styleStroke2.fontSize = Y / 15;
 				if (!showTextGameOver) {
 					GUI.Box (new Rect (X / 100 - X / 200 + X / 2 - Y / 40 - (X / 2 - Y / 40) * moveFloat3, Y / 6, Y / 20, Y / 10), "top# " + bestScore, styleStroke2);
 					GUI.Box (new Rect (X / 100 + X / 200 + X / 2 - Y / 40 - (X / 2 - Y / 40) * moveFloat3, Y / 6, Y / 20, Y / 10), "top# " + bestScore, styleStroke2);
@@ -906,7 +906,7 @@ public class GUIScript : MonoBehaviour {
 
 					GUI.Box (new Rect (X / 2 +moveFloat2*X-Y/15, Y / 2 - Y/4+Y/7, Y/4+Y/6f-Y/7f, Y/4+Y/6f-Y/7f), "1500", styleMoneyText2);
 					GUI.Box (new Rect (X / 2 +moveFloat2*X- Y/7.5f-(Y/4+Y/6f-Y/7f)/2f, Y/2  - Y/4+Y/7, Y/4+Y/6f-Y/7f, Y/4+Y/6f-Y/7f), "+", styleStroke3);
-					GUI.Box (new Rect (X / 2 +moveFloat2*X+ Y/15*3, Y / 2  - Y/4+Y/7+(Y/4+Y/6f-Y/7f)/2f-Y/40, (int)(Y/15), (int)(Y/15)), string.Empty, styleMoney);
+					GUI.Box (new Rect (X / 2 +moveFloat2*X+ Y/15*3, Y / 2  - Y/4+Y/7+(Y/4+Y/6f-Y/7f)/2f-Y/40, Y/15, Y/15), string.Empty, styleMoney);
 					GUI.DrawTexture(new Rect(X / 2 - X / 2.38f + moveFloat2*X+X/10, Y / 2 - Y/4+Y/7, Y/4+Y/6f-Y/7f, Y/4+Y/6f-Y/7f), specialOfferCameraTex);
 					if (GUI.Button (new Rect (X / 2 - X / 7 / 2 + X / 3.2f, Y / 2  - Y/4+Y/7+(Y/4+Y/6f-Y/7f)/2f-Y/16, X / 7 * moveFloat4, Y / 8 * moveFloat4), string.Empty +specialOfferPrice , styleEmpty)) {
 						unibill.GetComponent<Purchaser>().makeSpecialPurchase(legendID);

@@ -171,7 +171,7 @@ public class slotController : MonoBehaviour {
         PlayerPrefs.SetInt("collection", collection);
 
         yield return new WaitForSeconds(0.5f);
-        present = Instantiate(kadootjes[kado - 1], kadoSpawn.position, Quaternion.Euler(0, 160, 0)) as GameObject;
+        present = Instantiate(kadootjes[kado - 1], kadoSpawn.position, Quaternion.Euler(0, 160, 0));
         yield return new WaitForSeconds(0.5f);
         movePresent = true;
         yield return new WaitForSeconds(0.8f);
@@ -184,15 +184,15 @@ public class slotController : MonoBehaviour {
         
         if(collection == 0)
         {
-            car = Instantiate(cars[random], secondTarget.position, Quaternion.Euler(0, 160, 0)) as Transform;
+            car = Instantiate(cars[random], secondTarget.position, Quaternion.Euler(0, 160, 0));
         }
         else if (collection == 1)
         {
-            car = Instantiate(cars2[random], secondTarget.position, Quaternion.Euler(0, 160, 0)) as Transform;
+            car = Instantiate(cars2[random], secondTarget.position, Quaternion.Euler(0, 160, 0));
         }
         else if (collection == 2)
         {
-            car = Instantiate(cars3[random], secondTarget.position, Quaternion.Euler(0, 160, 0)) as Transform;
+            car = Instantiate(cars3[random], secondTarget.position, Quaternion.Euler(0, 160, 0));
         }
         scaleCar = true;
         openSound.GetComponent<AudioSource>().Play();
