@@ -256,7 +256,7 @@ namespace UnityEngine
             }
             finally { building--; }
             copy.name = src.name + "(Clone)";
-            if (position.HasValue) { copy.tr.lp = position.Value; copy.tr.lr = rotation.Value; }
+            if (position.HasValue) { copy.tr.localPosition = position.Value; copy.tr.localRotation = rotation.Value; }
             if (copy.activeSelf && building == 0) Enable(copy);
             return (T)map[original];
         }
@@ -268,7 +268,7 @@ namespace UnityEngine
             if (!src.activeSelf) go.SetActive(false);
             map[src] = go;
             map[src.tr] = go.tr;
-            go.tr.lp = src.tr.lp; go.tr.lr = src.tr.lr; go.tr.ls = src.tr.ls;
+            go.tr.localPosition = src.tr.localPosition; go.tr.localRotation = src.tr.localRotation; go.tr.localScale = src.tr.localScale;
             if (src.tr is RectTransform rs) CopyFields(rs, go.tr, map);
             if (parent != null) go.tr.SetParentLocal(parent);
             foreach (Component c in src.comps)

@@ -42,7 +42,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
-        bool self = true;
+        bool selfActive = true;
         internal Transform tr;
         internal readonly List<Component> comps = new List<Component>();
         internal bool isPrefab, persistent;
@@ -66,15 +66,15 @@ namespace UnityEngine
 
         public Transform transform => tr;
         public GameObject gameObject => this;
-        public bool activeSelf => self;
-        public bool activeInHierarchy => self && (tr.par == null || tr.par.go.activeInHierarchy);
+        public bool activeSelf => selfActive;
+        public bool activeInHierarchy => selfActive && (tr.par == null || tr.par.go.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
 
         public void SetActive(bool value)
         {
-            if (self == value) return;
+            if (selfActive == value) return;
             bool was = activeInHierarchy;
-            self = value;
+            selfActive = value;
             if (isPrefab || Host.building > 0) return;
             if (!was && activeInHierarchy) Host.Enable(this);
             else if (was && !activeInHierarchy) Host.Disable(this);
@@ -185,8 +185,6 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        internal Vector3 lp, ls = Vector3.one;
-        internal Quaternion lr = Quaternion.identity;
         internal Transform par;
         internal readonly List<Transform> children = new List<Transform>();
 
@@ -205,22 +203,22 @@ namespace UnityEngine
 
         internal void SetParentLocal(Transform p) { par = p; p.children.Add(this); }
 
-        public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
-        public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 localPosition { get; set; }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
-        internal Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
+        internal Vector3 lossyScale => par == null ? localScale : Vector3.Scale(par.lossyScale, localScale);
 
         public Vector3 position
         {
-            get => par == null ? lp : par.TransformPoint(lp);
-            set => lp = par == null ? value : par.InverseTransformPoint(value);
+            get => par == null ? localPosition : par.TransformPoint(localPosition);
+            set => localPosition = par == null ? value : par.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
-            get => par == null ? lr : par.rotation * lr;
-            set => lr = par == null ? value : Quaternion.Inverse(par.rotation) * value;
+            get => par == null ? localRotation : par.rotation * localRotation;
+            set => localRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
@@ -228,7 +226,7 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
-        public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
+        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)

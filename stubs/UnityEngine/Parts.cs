@@ -170,19 +170,19 @@ namespace UnityEngine
         public float duration = 1f;
         bool playing;
         float playedAt;
-        bool emission_ = true;
+        bool emitting = true;
 
         public void Play() { playing = true; playedAt = Time.time; }
         public void Stop() => playing = false;
         public bool isPlaying => playing && Time.time - playedAt < duration;
         public bool IsAlive() => isPlaying;
-        public bool enableEmission { get => emission_; set => emission_ = value; }
+        public bool enableEmission { get => emitting; set => emitting = value; }
         public EmissionModule emission => new EmissionModule { system = this };
 
         public struct EmissionModule
         {
             internal ParticleSystem system;
-            public bool enabled { get => system.emission_; set => system.emission_ = value; }
+            public bool enabled { get => system.emitting; set => system.emitting = value; }
         }
     }
 

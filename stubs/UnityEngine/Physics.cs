@@ -110,7 +110,7 @@ namespace UnityEngine
             public bool Contains(Vector3 p) => p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
         }
 
-        sealed class Entry { public BoxCollider c; public Box box; public Rigidbody rb; }
+        sealed class Entry { public BoxCollider collider; public Box box; public Rigidbody rb; }
 
         static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
@@ -121,7 +121,7 @@ namespace UnityEngine
         internal static void Reset() { contacts.Clear(); cache = null; steps = 0; }
 
         static List<Entry> Entries() => Host.physical.OfType<BoxCollider>().Where(c => c.enabled && c.gameObject.activeInHierarchy)
-            .Select(c => new Entry { c = c, box = c.WorldBox(), rb = c.attachedRigidbody }).ToList();
+            .Select(c => new Entry { collider = c, box = c.WorldBox(), rb = c.attachedRigidbody }).ToList();
 
         static List<Entry> Query()
         {
@@ -162,20 +162,20 @@ namespace UnityEngine
                 {
                     Entry b = all[j];
                     if (j == i || b.rb == a.rb || b.rb != null && j < i || !a.box.Overlaps(b.box)) continue;
-                    var key = (a.c, b.c);
+                    var key = (a.collider, b.collider);
                     now.Add(key);
                     bool enter = !contacts.Contains(key);
-                    if (a.c.isTrigger || b.c.isTrigger)
+                    if (a.collider.isTrigger || b.collider.isTrigger)
                     {
-                        if (enter) messages.Add(() => { Send(a, "OnTriggerEnter", b.c); Send(b, "OnTriggerEnter", a.c); });
+                        if (enter) messages.Add(() => { Send(a, "OnTriggerEnter", b.collider); Send(b, "OnTriggerEnter", a.collider); });
                         continue;
                     }
                     Vector3 rel = a.rb.velocity - (b.rb != null ? b.rb.velocity : Vector3.zero);
                     Resolve(a, b, all);
                     if (enter) messages.Add(() =>
                     {
-                        Send(a, "OnCollisionEnter", new Collision { relativeVelocity = rel, gameObject = b.c.gameObject, transform = b.c.transform });
-                        Send(b, "OnCollisionEnter", new Collision { relativeVelocity = -rel, gameObject = a.c.gameObject, transform = a.c.transform });
+                        Send(a, "OnCollisionEnter", new Collision { relativeVelocity = rel, gameObject = b.collider.gameObject, transform = b.collider.transform });
+                        Send(b, "OnCollisionEnter", new Collision { relativeVelocity = -rel, gameObject = a.collider.gameObject, transform = a.collider.transform });
                     });
                 }
             }
@@ -185,8 +185,8 @@ namespace UnityEngine
 
         static void Send(Entry e, string message, object arg)
         {
-            e.c.gameObject.SendMessage(message, arg);
-            if (e.rb != null && e.rb.gameObject != e.c.gameObject) e.rb.gameObject.SendMessage(message, arg);
+            e.collider.gameObject.SendMessage(message, arg);
+            if (e.rb != null && e.rb.gameObject != e.collider.gameObject) e.rb.gameObject.SendMessage(message, arg);
         }
 
         static void Resolve(Entry a, Entry b, List<Entry> all)
@@ -262,7 +262,7 @@ namespace UnityEngine
                 found = true;
                 Vector3 normal = Vector3.zero;
                 normal[hitAxis] = d[hitAxis] > 0 ? -1 : 1;
-                hitInfo = new RaycastHit { point = origin + d * tmin, normal = normal, collider = e.c };
+                hitInfo = new RaycastHit { point = origin + d * tmin, normal = normal, collider = e.collider };
             }
             return found;
         }
@@ -273,6 +273,6 @@ namespace UnityEngine
                 Vector3 closest = Vector3.zero;
                 for (int k = 0; k < 3; k++) closest[k] = Mathf.Clamp(position[k], e.box.min[k], e.box.max[k]);
                 return Vector3.Distance(closest, position) <= radius;
-            }).Select(e => (Collider)e.c).ToArray();
+            }).Select(e => (Collider)e.collider).ToArray();
     }
 }
