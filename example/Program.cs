@@ -35,20 +35,20 @@ public static class Program
 
     static void Print()
     {
-        string t = $"[{UnityEngine.Time.time,7:F2}] ";
-        for (; logged < Host.log.Count; logged++) Console.WriteLine(t + Host.log[logged]);
+        string stamp = $"[{UnityEngine.Time.time,7:F2}] ";
+        for (; logged < Host.log.Count; logged++) Console.WriteLine(stamp + Host.log[logged]);
         var now = new HashSet<string>();
         foreach (Drawn d in Host.drawn.Where(OnScreen))
         {
             string key = d.kind == "texture" ? d.kind + "|" + d.text : d.kind + "|" + d.style + "|" + d.text;
-            if (now.Add(key) && !shown.Contains(key)) Console.WriteLine(t + "  " + d);
+            if (now.Add(key) && !shown.Contains(key)) Console.WriteLine(stamp + "  " + d);
         }
         shown = now;
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
             if (!texts.TryGetValue(text, out string old) || old != text.text)
             {
                 texts[text] = text.text;
-                if (old != null || text.text != "") Console.WriteLine(t + "  text " + text.gameObject.name + ": " + text.text);
+                if (old != null || text.text != "") Console.WriteLine(stamp + "  text " + text.gameObject.name + ": " + text.text);
             }
     }
 }
