@@ -307,14 +307,14 @@ public class CarTests
 
     static GameObject Prefab(string tag) => Host.Prefab(() => new GameObject(tag) { tag = tag });
 
-    static void Rad(GameObject[] p, int c, int r, int e, int l, int ec = 25, int er = 25, int ee = 25, int el = 25)
+    static void Rad(GameObject[] prefabs, int common, int rare, int epic, int legendary, int realCommon = 25, int realRare = 25, int realEpic = 25, int realLegendary = 25)
     {
         radController rad = new GameObject("rad").AddComponent<radController>();
-        rad.frameGroen = p[0].transform; rad.frameBlauw = p[1].transform; rad.framePaars = p[2].transform; rad.frameGoud = p[3].transform;
-        rad.commonCar = new[] { p[4].transform }; rad.rareCar = new[] { p[5].transform };
-        rad.epicCar = new[] { p[6].transform }; rad.legendaryCar = new[] { p[7].transform };
-        rad.kansCommon = c; rad.kansRare = r; rad.kansEpic = e; rad.kansLegendary = l;
-        rad.echtekansCommon = ec; rad.echtekansRare = er; rad.echtekansEpic = ee; rad.echtekansLegendary = el;
+        rad.frameGroen = prefabs[0].transform; rad.frameBlauw = prefabs[1].transform; rad.framePaars = prefabs[2].transform; rad.frameGoud = prefabs[3].transform;
+        rad.commonCar = new[] { prefabs[4].transform }; rad.rareCar = new[] { prefabs[5].transform };
+        rad.epicCar = new[] { prefabs[6].transform }; rad.legendaryCar = new[] { prefabs[7].transform };
+        rad.kansCommon = common; rad.kansRare = rare; rad.kansEpic = epic; rad.kansLegendary = legendary;
+        rad.echtekansCommon = realCommon; rad.echtekansRare = realRare; rad.echtekansEpic = realEpic; rad.echtekansLegendary = realLegendary;
         rad.aantalInRad = 4;
     }
 

@@ -7,12 +7,14 @@ using Xunit;
 
 public class WorldTests
 {
+    const float Tile = 51.2f; // a world tile's side
+
     static T[] All<T>() where T : Component => Object.FindObjectsOfType<T>();
-    static omgevingManager W => All<omgevingManager>()[0];
+    static omgevingManager World => All<omgevingManager>()[0];
     static policeAndArmyManager Army => All<policeAndArmyManager>()[0];
     static GameObject[] Traffic => All<trafficManager>()[0].trafficCar;
-    static omgevingValues V(Transform t) => t.GetComponent<omgevingValues>();
-    static Vector3 P(float x, float y, float z) => new Vector3(x, y, z);
+    static omgevingValues Values(Transform t) => t.GetComponent<omgevingValues>();
+    static Vector3 Vec(float x, float y, float z) => new Vector3(x, y, z);
     static bool Near(Vector3 a, Vector3 b, float d = 0.6f) => Mathf.Abs(a.x - b.x) < d && Mathf.Abs(a.z - b.z) < d;
     static bool OnTile(Vector3 p, Vector3 tile) => Near(p, tile, 25.6f);
     static int Soort(omgevingManager m) => System.Array.IndexOf(m.omgevingSoort, true);
@@ -39,26 +41,26 @@ public class WorldTests
     [Fact]
     public void J11_EndlessWorld()
     {
-        Play.Boot(); omgevingManager m = W;
+        Play.Boot(); omgevingManager m = World;
         Vector3[] start = m.omgeving.Select(t => t.position).ToArray();
         Play.StartRun(); Player.Wait(4.2f);
         for (int i = 0; i < 9; i++) // the row 76.8 behind jumped ahead
-            Assert.Equal(start[i] + P(0, 0, i < 3 ? 153.6f : 0), m.omgeving[i].position);
+            Assert.Equal(start[i] + Vec(0, 0, i < 3 ? 153.6f : 0), m.omgeving[i].position);
         for (int i = 0; i < 3; i++)
         {
             Transform road = m.newRoad[i], tile = m.omgeving[i];
-            Assert.True(road.gameObject.activeSelf && m.wegdeel.Contains(road) && road.position == tile.position + P(0, 0.5f, 0));
-            Assert.Same(m.texGrass[V(road).shape - 1], road.GetComponent<Renderer>().material.mainTexture);
+            Assert.True(road.gameObject.activeSelf && m.wegdeel.Contains(road) && road.position == tile.position + Vec(0, 0.5f, 0));
+            Assert.Same(m.texGrass[Values(road).shape - 1], road.GetComponent<Renderer>().material.mainTexture);
             Assert.Equal("grass", road.tag); // countryside
             Assert.Contains(Buildings(), b => OnTile(b.transform.position, tile.position));
         }
-        Assert.Contains(Cars(), c => Near(c.transform.position, P(3.2f, 0, 118.4f)));
+        Assert.Contains(Cars(), c => Near(c.transform.position, Vec(3.2f, 0, 118.4f)));
         Assert.Contains(m.munt, c => c.gameObject.activeSelf && Near(c.position, m.omgeving[1].position));
         Assert.True(Play.Logged("add roadblock"));
         m.omgevingSoort = new[] { true, false, false }; // the city: street roads, no ground tag
-        Play.Car.transform.position += P(0, 0, 51.2f); Player.Frame();
+        Play.Car.transform.position += Vec(0, 0, Tile); Player.Frame();
         for (int i = 3; i < 6; i++)
-            Assert.True(m.newRoad[i].GetComponent<Renderer>().material.mainTexture == m.texNormal[V(m.newRoad[i]).shape - 1] && m.newRoad[i].CompareTag("Untagged"));
+            Assert.True(m.newRoad[i].GetComponent<Renderer>().material.mainTexture == m.texNormal[Values(m.newRoad[i]).shape - 1] && m.newRoad[i].CompareTag("Untagged"));
     }
 
     [Fact]
@@ -72,29 +74,29 @@ public class WorldTests
     {
         Play.Boot(); Random.InitState(5); // meets a dead end, then switches
         All<trafficManager>()[0].trafficMax = 100; Player.Frame(); // none is taken back
-        omgevingManager m = W; m.switchTime = switchTime; Play.StartRun();
+        omgevingManager m = World; m.switchTime = switchTime; Play.StartRun();
         Transform car = Play.Car.transform; Transform[] tiles = m.omgeving;
-        int moves = 0; bool deadEnds = false, switches = false; const float F = 51.2f;
-        float[] x = { 0, F, 0, 0, F, 0, F, 0, 0, -F }, z = { F, 0, F, F, 0, F, 0, F, -F, 0 }; // forward, then back
-        for (int s = 0; s < x.Length; s++)
+        int moves = 0; bool deadEnds = false, switches = false;
+        float[] stepX = { 0, Tile, 0, 0, Tile, 0, Tile, 0, 0, -Tile }, stepZ = { Tile, 0, Tile, Tile, 0, Tile, 0, Tile, -Tile, 0 }; // forward, then back
+        for (int s = 0; s < stepX.Length; s++)
         {
-            if (x[s] + z[s] < 0) Player.Wait(1.2f); // old tiles' buildings go away one a frame
-            Vector3[] was = tiles.Select(t => t.position).ToArray(), coins = m.munt.Select(k => k.gameObject.activeSelf ? k.position : P(1e6f, 0, 0)).ToArray();
+            if (stepX[s] + stepZ[s] < 0) Player.Wait(1.2f); // old tiles' buildings go away one a frame
+            Vector3[] was = tiles.Select(t => t.position).ToArray(), coins = m.munt.Select(k => k.gameObject.activeSelf ? k.position : Vec(1e6f, 0, 0)).ToArray();
             int blocks = Count("add roadblock"), soort = Soort(m);
-            GameObject[] cars = Cars(); car.position += P(x[s], 0, z[s]); Player.Frame();
-            Vector3 c = car.position; var coined = new List<Vector3>(); var moved = new List<int>();
+            GameObject[] cars = Cars(); car.position += Vec(stepX[s], 0, stepZ[s]); Player.Frame();
+            Vector3 carAt = car.position; var coined = new List<Vector3>(); var moved = new List<int>();
             bool deadEnd = false, switched = Soort(m) != soort;
             for (int i = 0; i < 9; i++)
             {
-                Vector3 d = c - was[i], p = tiles[i].position; // 153.6 on beyond 76.8
-                Assert.True(Near(P(Jump(d.x), 0, Jump(d.z)), p - was[i], 0.01f));
-                if (p == was[i]) continue;
-                moved.Add(i); omgevingValues v = V(m.newRoad[i]);
+                Vector3 fromTile = carAt - was[i], tile = tiles[i].position; // 153.6 on beyond 76.8
+                Assert.True(Near(Vec(Jump(fromTile.x), 0, Jump(fromTile.z)), tile - was[i], 0.01f));
+                if (tile == was[i]) continue;
+                moved.Add(i); omgevingValues v = Values(m.newRoad[i]);
                 if (!switched) Assert.Equal(soort == 1 ? "sand" : soort == 2 ? "grass" : "Untagged", m.newRoad[i].tag);
-                int h = p.x != was[i].x ? 1 : 0;
-                if (!v.bouwGrond[4, 4] && Mathf.Abs(h == 1 ? p.z - c.z : p.x - c.x) < 30 && (v.connectedTo[h] || v.connectedTo[h + 2])) blocks++;
-                if (++moves % 2 == 0) coined.Add(p);
-                deadEnd |= tiles.Where((t, j) => j < i || t.position == was[j]).Any(t => V(t).connectedTo2[0] == 2 && Near(t.position + P(0, 0, F), p, 0.01f)); // a dead end (+z) opens to it
+                int side = tile.x != was[i].x ? 1 : 0;
+                if (!v.bouwGrond[4, 4] && Mathf.Abs(side == 1 ? tile.z - carAt.z : tile.x - carAt.x) < 30 && (v.connectedTo[side] || v.connectedTo[side + 2])) blocks++;
+                if (++moves % 2 == 0) coined.Add(tile);
+                deadEnd |= tiles.Where((t, j) => j < i || t.position == was[j]).Any(t => Values(t).connectedTo2[0] == 2 && Near(t.position + Vec(0, 0, Tile), tile, 0.01f)); // a dead end (+z) opens to it
             }
             Assert.Equal(blocks, Count("add roadblock")); // by road centres near the car's line
             var placed = Enumerable.Range(0, 6).Where(k => m.munt[k].gameObject.activeSelf && !Near(m.munt[k].position, coins[k])).ToList();
@@ -105,12 +107,12 @@ public class WorldTests
             foreach (Transform a in tiles) // neighbours' sides match, or a dead end was given up on
                 foreach (Transform b in tiles)
                     for (int k = 0; k < 2; k++)
-                        if (Near(b.position, a.position + P(k * F, 0, F - k * F), 0.01f))
-                        { int e = V(a).connectedTo2[k], f = V(b).connectedTo2[k + 2]; Assert.True(e == f || e + f == 2 && e != 1); }
+                        if (Near(b.position, a.position + Vec(k * Tile, 0, Tile - k * Tile), 0.01f))
+                        { int sideA = Values(a).connectedTo2[k], sideB = Values(b).connectedTo2[k + 2]; Assert.True(sideA == sideB || sideA + sideB == 2 && sideA != 1); }
             var traffic = Cars().Except(cars).Select(g => g.transform.position);
             foreach (int i in moved) // a car on each side of a road centre, none elsewhere
             {
-                omgevingValues v = V(m.newRoad[i]); var spots = Enumerable.Range(0, 4).Where(k => v.connectedTo[k] && !v.bouwGrond[4, 4]).Select(k => tiles[i].position + Quaternion.Euler(0, k * 90, 0) * P(3.2f, 0, 16));
+                omgevingValues v = Values(m.newRoad[i]); var spots = Enumerable.Range(0, 4).Where(k => v.connectedTo[k] && !v.bouwGrond[4, 4]).Select(k => tiles[i].position + Quaternion.Euler(0, k * 90, 0) * Vec(3.2f, 0, 16));
                 var on = traffic.Where(t => OnTile(t, tiles[i].position)).ToList();
                 Assert.True(on.Count == spots.Count() && spots.All(q => on.Any(t => Near(t, q))));
             }
@@ -122,10 +124,10 @@ public class WorldTests
     public void BuildingsFillTheFreeCellsByShape()
     {
         Play.Boot(); Random.InitState(1);
-        omgevingManager m = W; m.gebouwen1Amound = 800; // the example's full tiles take ~460
+        omgevingManager m = World; m.gebouwen1Amound = 800; // the example's full tiles take ~460
         Player.Frame(); Assert.True(m.omgevingSoort[0]); // city
-        Play.StartRun(); Play.Car.transform.position += P(0, 0, 51.2f); Player.Wait(0.5f);
-        Play.Car.transform.position += P(51.2f, 0, 0); Player.Wait(1.2f);
+        Play.StartRun(); Play.Car.transform.position += Vec(0, 0, Tile); Player.Wait(0.5f);
+        Play.Car.transform.position += Vec(Tile, 0, 0); Player.Wait(1.2f);
         List<BoxCollider> city = Buildings();
         var names = m.gebouw1.Concat(m.gebouwhoek1).Concat(m.gebouwrecht1).Concat(m.gebouw4).Select(p => p.name + "(Clone)").ToList();
         Assert.All(city, b => Assert.Contains(b.gameObject.name, names));
@@ -137,8 +139,8 @@ public class WorldTests
             Vector3 tile = m.omgeving[i].position;
             for (int j = 0; j < 8; j++) // one building on each building cell, none on the road
                 for (int k = 0; k < 8; k++)
-                    Assert.Equal(V(m.newRoad[i]).bouwGrond[j, k] ? 1 : 0, city.Count(b => // square ones
-                        Near(b.transform.position + b.transform.rotation * b.center, tile + P(3.2f + (k - 4) * 6.4f, 0, -3.2f - (j - 4) * 6.4f), b.size.x / 2)));
+                    Assert.Equal(Values(m.newRoad[i]).bouwGrond[j, k] ? 1 : 0, city.Count(b => // square ones
+                        Near(b.transform.position + b.transform.rotation * b.center, tile + Vec(3.2f + (k - 4) * 6.4f, 0, -3.2f - (j - 4) * 6.4f), b.size.x / 2)));
             turns.UnionWith(city.Where(b => b.size.x > 6.4f && OnTile(b.transform.position, tile)).Select(b => (int)System.Math.Round(b.transform.eulerAngles.y)));
         }
         Assert.Equal(4, turns.Count); // 2x2 buildings turned every way
@@ -151,9 +153,9 @@ public class WorldTests
         Play.Boot(); Play.StartRun();
         Assert.DoesNotContain(All<roadSideScript>(), r => r.policeCar);
         Player.Wait(4.2f);
-        Transform police = W.newRoad[1].GetComponent<roadSideScript>().policeCar; // a straight piece came in
+        Transform police = World.newRoad[1].GetComponent<roadSideScript>().policeCar; // a straight piece came in
         Assert.True(police.gameObject.activeSelf && police.CompareTag("_policeCar") && !police.GetComponent<vehicleBehaviour>().canMove);
-        Assert.True(OnTile(police.position, W.omgeving[1].position) && police.position.y < 5); // by its road piece
+        Assert.True(OnTile(police.position, World.omgeving[1].position) && police.position.y < 5); // by its road piece
         Player.Wait(1.5f); Assert.True(police.GetComponent<vehicleBehaviour>().canMove);
     }
 
@@ -177,29 +179,29 @@ public class WorldTests
     {
         Play.Boot(); Player.Frame();
         int z = -90;
-        foreach (Transform r in W.wegdeel.Where(r => r.GetComponent<roadSideScript>()).Take(2)) // two straight pieces over the start
-        { r.position = P(0, 100, z += 60); r.gameObject.SetActive(true); }
+        foreach (Transform r in World.wegdeel.Where(r => r.GetComponent<roadSideScript>()).Take(2)) // two straight pieces over the start
+        { r.position = Vec(0, 100, z += 60); r.gameObject.SetActive(true); }
         Transform[] flippers = All<flipperScript>().Select(f => f.transform).OrderBy(f => f.position.z).ToArray();
-        Spawn<Rigidbody>(Traffic[0], flippers[1].position + P(0, 0.3f, 0));
-        Rigidbody car = Play.Car.rb, police = Spawn<Rigidbody>(Army.police, flippers[0].position + P(0, 0.3f, 0));
-        car.transform.position = flippers[0].position + P(4, 0.3f, 4);
+        Spawn<Rigidbody>(Traffic[0], flippers[1].position + Vec(0, 0.3f, 0));
+        Rigidbody car = Play.Car.rb, police = Spawn<Rigidbody>(Army.police, flippers[0].position + Vec(0, 0.3f, 0));
+        car.transform.position = flippers[0].position + Vec(4, 0.3f, 4);
         Player.Wait(0.1f);
         Assert.Equal(0.25f, flippers[1].localPosition.y, 3); // traffic does not lift it
         Assert.Equal(0.5f, flippers[0].localPosition.y, 3);
         Assert.True(police.velocity.y > 5 && car.velocity.y < 1); // blasts all but the player
         Player.Wait(0.5f); Assert.Equal(0.25f, flippers[0].localPosition.y, 3);
-        objectPositionReset block = Spawn<objectPositionReset>(Army.roadBlockPolice, P(0, 0.79f, 300));
+        objectPositionReset block = Spawn<objectPositionReset>(Army.roadBlockPolice, Vec(0, 0.79f, 300));
         Player.Frame();
-        block.pilon.position += P(3, 0, 1);
+        block.pilon.position += Vec(3, 0, 1);
         block.objectToSet[2].gameObject.SetActive(false);
         block.gameObject.SetActive(false); block.gameObject.SetActive(true);
         Player.Wait(0.05f); Assert.True(block.objectToSet.All(t => t.gameObject.activeSelf) && Vector3.Distance(block.objectPosition[0], block.pilon.localPosition) < 0.1f);
-        block.pilon.position += P(0, -8, 0); // the cone fell off the world
+        block.pilon.position += Vec(0, -8, 0); // the cone fell off the world
         Player.Frame(); Assert.False(block.gameObject.activeSelf);
-        block = Spawn<objectPositionReset>(Army.roadBlockPolice, P(0, 0.79f, 320));
+        block = Spawn<objectPositionReset>(Army.roadBlockPolice, Vec(0, 0.79f, 320));
         Player.Wait(0.05f);
-        block.pilon.localPosition += P(0, 2, 0);
-        block.transform.position = P(0, -5.2f, 320); // the roadblock itself fell
+        block.pilon.localPosition += Vec(0, 2, 0);
+        block.transform.position = Vec(0, -5.2f, 320); // the roadblock itself fell
         Player.Frame(); Assert.False(block.gameObject.activeSelf);
     }
 
@@ -212,22 +214,22 @@ public class WorldTests
         float dropped = Time.time; Transform car = Play.Car.transform, oil = All<oilTrigger>().Single().transform;
         Assert.True(Vector3.Distance(oil.position, car.position - car.forward * 2) < 0.5f && Play.Car.blubSound.isPlaying);
         Player.Wait(0.5f);
-        var police = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
+        var police = Spawn<EVP.VehicleController>(Army.police, oil.position + Vec(0, 1, 0));
         float grip = police.tireFriction, top = police.maxSpeedForward;
         Player.Wait(0.05f); Assert.True(police.tireFriction == 0 && police.maxSpeedForward == 0);
         Player.Wait(0.8f); Assert.Equal(0, police.tireFriction);
         Player.Wait(0.3f); // a police car gets them back after 1 s
         Assert.True(police.tireFriction == grip && police.maxSpeedForward == top);
-        police.transform.position += P(20, 0, 0);
-        var swat = Spawn<EVP.VehicleController>(Army.swat, oil.position + P(0, 1, 0));
+        police.transform.position += Vec(20, 0, 0);
+        var swat = Spawn<EVP.VehicleController>(Army.swat, oil.position + Vec(0, 1, 0));
         top = swat.maxSpeedForward;
         Player.Wait(0.3f); Assert.Equal(0, swat.maxSpeedForward);
         Player.Wait(0.3f); Assert.True(swat.maxSpeedForward == top && Count("dropping oil") == 2); // a swat truck after 0.5 s
-        var twice = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
-        Player.Wait(0.2f); twice.transform.position = All<oilTrigger>().Single(o => o.transform != oil).transform.position + P(0, 1, 0);
+        var twice = Spawn<EVP.VehicleController>(Army.police, oil.position + Vec(0, 1, 0));
+        Player.Wait(0.2f); twice.transform.position = All<oilTrigger>().Single(o => o.transform != oil).transform.position + Vec(0, 1, 0);
         Player.Wait(1.1f); Assert.Equal(grip, twice.tireFriction); // a second slick within the second keeps no zero
         Until(() => Time.time - dropped > 4.6f, 2f);
-        var late = Spawn<EVP.VehicleController>(Army.police, oil.position + P(0, 1, 0));
+        var late = Spawn<EVP.VehicleController>(Army.police, oil.position + Vec(0, 1, 0));
         Player.Wait(0.05f); Assert.Equal(0, late.maxSpeedForward);
         Until(() => !oil, 4f);
         Assert.True(Time.time - dropped > 4.9f);
@@ -238,7 +240,7 @@ public class WorldTests
     public void TankerExplodesOnceOnVehiclesAndResets()
     {
         Play.Boot(); Play.StartRun();
-        tankerScript tanker = Spawn<tankerScript>(Traffic[2], P(0, 1.1f, 14));
+        tankerScript tanker = Spawn<tankerScript>(Traffic[2], Vec(0, 1.1f, 14));
         Texture paint = tanker.truckRenderer.material.mainTexture;
         Player.Frame();
         Assert.False(tanker.fire.enableEmission);
@@ -248,12 +250,12 @@ public class WorldTests
         Player.Wait(1.5f);
         Spawn<Rigidbody>(Army.police, tanker.transform.position);
         Player.Wait(0.1f); Assert.False(tanker.explosie.isPlaying); // only once
-        tanker.transform.position += P(30, 0, 0);
+        tanker.transform.position += Vec(30, 0, 0);
         tanker.gameObject.SetActive(false); tanker.gameObject.SetActive(true);
         Assert.True(tanker.truckRenderer.material.mainTexture == paint && !tanker.fire.enableEmission);
         Spawn<Rigidbody>(Traffic[0], tanker.transform.position);
         Player.Wait(0.1f); Assert.False(tanker.explosie.isPlaying); // traffic does not set it off
-        Spawn<Rigidbody>(Army.swat, tanker.transform.position + P(0, 1, 0));
+        Spawn<Rigidbody>(Army.swat, tanker.transform.position + Vec(0, 1, 0));
         Player.Wait(0.1f); Assert.True(tanker.explosie.isPlaying);
     }
 
@@ -262,9 +264,9 @@ public class WorldTests
     {
         Play.Boot(); Player.Frame();
         Rigidbody car = Play.Car.rb;
-        tankShoot[] tanks = new[] { P(0, 0, -12), P(0, 0, -30), P(-3.5f, 0, -10) }
+        tankShoot[] tanks = new[] { Vec(0, 0, -12), Vec(0, 0, -30), Vec(-3.5f, 0, -10) }
             .Select(p => Spawn<Transform>(Army.tank, car.transform.position + p).gameObject.GetComponentsInChildren<tankShoot>()[0]).ToArray();
-        tanks[2].parent.transform.eulerAngles = P(0, 90, 0);
+        tanks[2].parent.transform.eulerAngles = Vec(0, 90, 0);
         Player.Frame();
         boomScript[] bullets = All<boomScript>();
         Assert.Equal(2, bullets.Length); // the one 30 away does not shoot
@@ -311,7 +313,7 @@ public class WorldTests
             BootCar(1 + bus, 28); Play.StartRun(); Player.Frame();
             Play.Car.GetComponent<EVP.VehicleController>().maxSpeedForward = 0; // boxed in
             Transform police = All<eventManager>()[0].policeCar; // caught
-            police.position = Play.Car.transform.position + P(2.5f, 0, 0);
+            police.position = Play.Car.transform.position + Vec(2.5f, 0, 0);
             police.GetComponent<EVP.VehicleController>().maxSpeedForward = 0;
             Animator anim = All<Animator>().Single(a => a.GetComponent<rocketScript>() || a.GetComponent<boombusScript>());
             rocketScript rocket = anim.GetComponent<rocketScript>();
