@@ -100,7 +100,7 @@ public static class MenuScenes
     {
         Transform cam = MenuCamera(new Vector3(0, 0, -10));
 
-        Transform[] Cars(int c) => Fill(30, i => ((GameObject)Resources.Load("collection" + c + "/car" + i)).transform);
+        Transform[] Models(int c) => Fill(30, i => Cars.Load(c, i).transform);
         var machine = Obj("slotMachine");
         var slot = Obj("slotController");
         slot.Add<slotController>(s =>
@@ -117,9 +117,9 @@ public static class MenuScenes
             s.kadoSpawn = Obj("kadoSpawn", position: new Vector3(0, -3, 0)).transform;
             s.kadoTarget = Obj("kadoTarget", position: new Vector3(0, 1, -3)).transform;
             s.secondTarget = Obj("secondTarget", position: new Vector3(0, 0, -5)).transform;
-            s.cars = Cars(0);
-            s.cars2 = Cars(1);
-            s.cars3 = Cars(2);
+            s.cars = Models(0);
+            s.cars2 = Models(1);
+            s.cars3 = Models(2);
             s.button = Obj("button", machine.transform, position: new Vector3(0, 1.55f, 0)).transform;
             s.spinningObj = Obj("wheel", machine.transform).transform;
             s.transPlane = Obj("transPlane").Mesh("transPlane").transform;

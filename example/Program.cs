@@ -30,12 +30,12 @@ public static class Program
         return 0;
     }
 
-    static bool OnScreen(Drawn d) => d.rect.width > 0 && d.rect.height > 0 && d.rect.x < UnityEngine.Screen.width
-        && d.rect.y < UnityEngine.Screen.height && d.rect.x + d.rect.width > 0 && d.rect.y + d.rect.height > 0;
+    static bool OnScreen(Drawn d) => d.rect.width > 0 && d.rect.height > 0 && d.rect.x < Screen.width
+        && d.rect.y < Screen.height && d.rect.x + d.rect.width > 0 && d.rect.y + d.rect.height > 0;
 
     static void Print()
     {
-        string stamp = $"[{UnityEngine.Time.time,7:F2}] ";
+        string stamp = $"[{Time.time,7:F2}] ";
         for (; logged < Host.log.Count; logged++) Console.WriteLine(stamp + Host.log[logged]);
         var now = new HashSet<string>();
         foreach (Drawn d in Host.drawn.Where(OnScreen))
